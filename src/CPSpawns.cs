@@ -1,0 +1,7 @@
+using System;
+
+[System.Serializable]
+public class CPSpawns : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.Transform[] checkpoints;
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+#pragma warning disable 219,414
+
+/// <summary>
+/// Shows the message for the error index stored in PlayerPrefs, and quits on a click on the exit
+/// button or on Escape.
+/// </summary>
+[Serializable]
+public class Error : MonoBehaviour
+{
+    public new virtual void Start()
+    {
+        if (PlayerPrefs.HasKey(Keys.key_error))
+        {
+            int i = PlayerPrefs.GetInt(Keys.key_error);
+            // The stored index is bounds-checked, so a missing or out-of-range entry in errorArray
+            // shows "Unknown Error" instead of throwing.
+            if (i < ((System.Array)errorArray).Length && i >= 0) errorText.text = errorArray[i];
+            else errorText.text = "Unknown Error";
+        }
+    }
+
+    public new virtual void Update()
+    {
+        #pragma warning disable 168
+        Error self_ = this;
+        #pragma warning restore 168
+        if (Input.GetMouseButtonDown(0))
+        {
+            ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            if (Physics.Raycast(ray, out hit))
+            {
+                string tag = ((Component)(this.hit.transform)).tag;
+                if (tag == "exitButton") StartCoroutine(self_.Quit());
+            }
+        }
+        // Holding Escape starts only one coroutine per press, but a click and Escape in the same
+        // frame start two quits.
+        if (Input.GetKeyDown(KeyCode.Escape)) StartCoroutine(self_.Quit());
+    }
+
+    private IEnumerator Quit()
+    {
+        // The half-second delay gives the button press time to register on screen before the
+        // application exits.
+        yield return new WaitForSeconds(0.5f);
+        Application.Quit();
+    }
+
+    public new virtual void Main()
+    {
+    }
+
+    private RaycastHit hit;
+
+    private Ray ray;
+
+    public TextMesh errorText;
+
+    public string[] errorArray;
+}

@@ -1,0 +1,60 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+#pragma warning disable 219,414
+
+/// <summary>
+/// Shows the average frame rate over each updateInterval, scaled by timeScale.
+/// </summary>
+[Serializable]
+public class FPS : MonoBehaviour
+{
+    public FPS()
+    {
+        updateInterval = 0.5F;
+    }
+
+    public new virtual void Start()
+    {
+        // With no GUIText attached, the component disables itself so Update never touches a null
+        // guiText.
+        if (!((UnityEngine.Object)(((Component)this).guiText)))
+        {
+            print("FramesPerSecond needs a GUIText component!");
+            ((Behaviour)(this)).enabled = false;
+            return;
+        }
+        else timeleft = updateInterval;
+    }
+
+    public new virtual void Update()
+    {
+        timeleft -= Time.deltaTime;
+        // Per-frame rates are summed so the readout is a mean. For example, 30 frames at 60 fps
+        // give accum 1800, which shows as 60.00.
+        accum += Time.timeScale / Time.deltaTime;
+        ++frames;
+        // Checks "not greater than zero" so the readout also refreshes when timeleft lands exactly
+        // on zero.
+        if (!(timeleft > 0))
+        {
+            ((Component)(this)).guiText.text = RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+            timeleft = updateInterval;
+            accum = 0;
+            frames = 0;
+        }
+    }
+
+    public new virtual void Main()
+    {
+    }
+
+    public float updateInterval;
+
+    private float accum;
+
+    private int frames;
+
+    private float timeleft;
+}

@@ -1,0 +1,276 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+#pragma warning disable 219,414
+
+/// <summary>
+/// Bottom action bar with five equal-width buttons. Its button indices are fixed by the switch in
+/// proceed.
+/// </summary>
+[Serializable]
+public class GUIScript : MonoBehaviour
+{
+    public GUIScript()
+    {
+        actionbarHeightPercent = 10F;
+        numberOfButtons = 5;
+        buttonString = new string[]{"Reset", "View", "Walk", "Empty", "Exit"};
+        rearText = "Rear:";
+        frontText = "Front:";
+        sliderHeight = 64F;
+        sliderWidth = 500F;
+        textGap = 5;
+        textHeight = 30;
+    }
+
+    public new virtual void Start()
+    {
+        GUIScript self_ = this;
+        screenW = Screen.width;
+        screenH = Screen.height;
+        // The pose captured here is what Reset restores. It must be taken before the car moves.
+        resetPos = carObj.position;
+        resetRot = carObj.rotation;
+        rectArray = new Rect[numberOfButtons];
+        // For example, on a 1280x720 screen the bar is 72 px tall and each button is 256 px wide.
+        actionbarHeight = (float) Screen.height * actionbarHeightPercent / 100F;
+        // This is integer division, so leftover pixels stay empty at the right edge.
+        actionbarWidth = Screen.width / numberOfButtons;
+        int width = 0;
+        float yPos = (float) Screen.height - actionbarHeight;
+        for (int i = 0; i < numberOfButtons; ++i)
+        {
+            rectArray[i] = new Rect((float) width, yPos, actionbarWidth, actionbarHeight);
+            // Truncating to int keeps each button's x position on a whole pixel.
+            width = (int) (width + actionbarWidth);
+        }
+        guiSkin.font = self_.GetFont();
+        theCarBehaviourScript = (CarBehaviour) ((Component)(carObj)).GetComponent(typeof(CarBehaviour));
+        player.position = playerSpawn.transform.position;
+        // The label is built from cameraIndex so it matches the view shown at start.
+        buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+    }
+
+    public new virtual void Update()
+    {
+    }
+
+    public new virtual void OnGUI()
+    {
+        GUI.skin = guiSkin;
+        for (int i = 0; i < numberOfButtons; ++i) if (GUI.Button(rectArray[i], buttonString[i])) {
+                proceed(i);
+            }
+    }
+
+    /// <summary>
+    /// The index matches the position in buttonString. Reset, View and the first Walk press are
+    /// ignored while walking.
+    /// </summary>
+    public new virtual void proceed(int i)
+    {
+        switch (i)
+        {
+        case 0:
+        {
+            if (!isWalking)
+            {
+                carObj.position = resetPos;
+                carObj.rotation = resetRot;
+                ((Component)(carObj)).rigidbody.velocity = Vector3.zero;
+            }
+            break;
+        }
+        case 1:
+        {
+            if (!isWalking)
+            {
+                // Each press advances cameraIndex through 0→1→2→3→0. Each branch sets the enabled
+                // state of all three camera scripts, so no script is left on from the previous
+                // view.
+                if (cameraIndex == 0)
+                {
+                    cameraHolder.SetActive(true);
+                    ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = false;
+                    ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = false;
+                    ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = true;
+                    cameraIndex = 1;
+                    buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                }
+                else
+                {
+                    if (cameraIndex == 1)
+                    {
+                        cameraHolder.SetActive(true);
+                        cameraHolder.transform.position = theCarBehaviourScript.carCamPos.position;
+                        // Parenting to the car makes this view move with it. The next view
+                        // un-parents it again.
+                        cameraHolder.transform.parent = carObj;
+                        cameraHolder.transform.rotation = theCarBehaviourScript.carCamPos.rotation;
+                        ((Component)(Camera.main)).transform.rotation = theCarBehaviourScript.carCamPos.rotation;
+                        ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = false;
+                        ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = false;
+                        ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = false;
+                        // Throttle audio is lowered in this view and restored to 1 in the next
+                        // one.
+                        theCarBehaviourScript.currentAudioVolume_Throttle = 0.2F;
+                        cameraIndex = 2;
+                        buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                    }
+                    else
+                    {
+                        if (cameraIndex == 2)
+                        {
+                            cameraHolder.SetActive(true);
+                            cameraHolder.transform.parent = (Transform) null;
+                            cameraHolder.transform.position = playerCam.position;
+                            ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = false;
+                            ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = false;
+                            ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = true;
+                            theCarBehaviourScript.currentAudioVolume_Throttle = 1F;
+                            cameraIndex = 3;
+                            buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                        }
+                        else
+                        {
+                            if (cameraIndex == 3)
+                            {
+                                cameraHolder.SetActive(true);
+                                ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = false;
+                                ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = false;
+                                ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = true;
+                                cameraIndex = 0;
+                                buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                            }
+                        }
+                    }
+                }
+            }
+            break;
+        }
+        case 2:
+        {
+            if (!isWalking)
+            {
+                isWalking = true;
+                firstPersonControls.SetActive(true);
+                // The driving camera rig is switched off while first-person controls are active,
+                // and car input and audio are muted.
+                cameraHolder.SetActive(false);
+                theCarBehaviourScript.useControlling = false;
+                ((Behaviour)(((Component)(carObj)).GetComponent<AudioSource>())).enabled = false;
+                buttonString[2] = "Drive";
+            }
+            else
+            {
+                isWalking = false;
+                // In view 4 the holder is snapped back to playerCam, because it is unparented and
+                // was left where it was before walking.
+                if (cameraIndex == 3) cameraHolder.transform.position = playerCam.position;
+                firstPersonControls.SetActive(false);
+                cameraHolder.SetActive(true);
+                theCarBehaviourScript.useControlling = true;
+                ((Behaviour)(((Component)(carObj)).GetComponent<AudioSource>())).enabled = true;
+                buttonString[2] = "Walk";
+            }
+            break;
+        }
+        case 3:
+        {
+            break;
+        }
+        case 4:
+        {
+            ((Gamemanager)((Component)(((Component)(this)).transform)).GetComponent(typeof(Gamemanager))).CheckGameOver();
+            break;
+        }
+        default:
+        {
+            print("button has no function");
+            break;
+        }
+        }
+    }
+
+    /// <summary>
+    /// The font is picked by screen height: up to 480, 600, 800, and above. Heights over 800 all
+    /// use fontArray[3], so fontArray needs at least four entries.
+    /// </summary>
+    private Font GetFont()
+    {
+        if (screenH > 480) {
+            if (screenH > 600) {
+                if (screenH > 800) {
+                    if (screenH > 1080) return fontArray[3];
+                    else return fontArray[3];
+                }
+                else return fontArray[2];
+            }
+            else return fontArray[1];
+        }
+        else return fontArray[0];
+    }
+
+    public new virtual void Main()
+    {
+    }
+
+    public float actionbarHeight;
+
+    private float actionbarHeightPercent;
+
+    private float actionbarWidth;
+
+    private int numberOfButtons;
+
+    private Rect[] rectArray;
+
+    private string[] buttonString;
+
+    private int cameraIndex;
+
+    private string rearText;
+
+    private string frontText;
+
+    private float screenW;
+
+    private float screenH;
+
+    private float sliderHeight;
+
+    private float sliderWidth;
+
+    public DriftController theControllerScript;
+
+    private CarBehaviour theCarBehaviourScript;
+
+    public bool settingsOn;
+
+    public GameObject cameraHolder;
+
+    public Transform carObj;
+
+    private Vector3 resetPos;
+
+    private Quaternion resetRot;
+
+    public GUISkin guiSkin;
+
+    private int textGap;
+
+    private int textHeight;
+
+    public GameObject firstPersonControls;
+
+    private bool isWalking;
+
+    public GameObject playerSpawn;
+
+    public Transform player;
+
+    public Transform playerCam;
+
+    public Font[] fontArray;
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class VSensor : MonoBehaviour {
+
+	private RaycastHit vHit;
+
+	private float distance = 10;	//length (downwards) of the sensor
+	private float interval = 0.1f;	//loop interval of this sensor object
+	private Vector3 lastPosition = Vector3.zero;
+	private Vector3 currentPosition = Vector3.zero;
+	private float timer;
+	private float dist;
+	private float currentSpeed;
+	
+	public Transform carObj;
+	
+	public void Start () {
+
+	}
+
+	public void Update () {
+			
+		if(timer < interval)	//Loop is NOT restarting the calculation.
+		{
+			timer += Time.deltaTime;
+				if (Physics.Raycast(transform.position, -transform.up, out vHit, distance))
+				{
+					// The first hit is measured from the zero vector, so the first interval can
+					// overstate the distance.
+					lastPosition = currentPosition;
+					currentPosition = vHit.point;
+					dist += Vector3.Magnitude(currentPosition - lastPosition);
+				}
+		}
+		else		//Loop is restarting the calculation every (default: 0.1) seconds.
+		{
+			// Distance in metres over the interval in seconds gives m/s, and 3.6 converts that to
+			// km/h. For example, 2 m in 0.1 s is 72 km/h.
+			currentSpeed = 3.6f*dist/interval;
+			
+			// This prints the ground-based speed next to the rigidbody speed for comparison.
+			print(currentSpeed.ToString("000")+"    "+(3.6f*Vector3.Magnitude(carObj.rigidbody.velocity)).ToString("000"));
+			timer = 0;
+			dist = 0;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class chain : MonoBehaviour {
+
+    public chain()
+    {
+    }
+}
