@@ -73,7 +73,9 @@ namespace UnityEngine
 			toDestroy.Clear();
 		}
 
-		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.inScene).ToList(); }
+		public static Component[] ComponentsOf(GameObject g) { return g.components.ToArray(); }
+
+		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.inScene).ToList(); }
 
 		public static IEnumerable<T> SceneComponents<T>() where T : Component
 		{

@@ -66,7 +66,7 @@ namespace UnityEngine
 			float d = Dot(n, n);
 			return d < 1e-12f ? zero : n * (Dot(v, n) / d);
 		}
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
+		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x + 0f == 0 ? 0 : x, y == 0 ? 0 : y, z == 0 ? 0 : z); }
 	}
 
 	public struct Quaternion
