@@ -34,7 +34,11 @@ public class Session
 			line = line.Split('#')[0].Trim();
 			if (line.Length == 0) continue;
 			output.WriteLine("> " + line);
-			session.Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			// show and tap take a name with spaces too, such as Main Camera.
+			if ((words[0] == "show" || words[0] == "tap") && words.Length > 2 && !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+				words = new[] { words[0], string.Join(" ", words.Skip(1)) };
+			session.Command(words);
 			session.Report();
 		}
 	}
@@ -187,7 +191,7 @@ public class Session
 		foreach (Component c in Engine.ComponentsOf(g).Where(c => !(c is Transform)))
 		{
 			var values = new List<string>();
-			for (Type type = c.GetType(); type != typeof(Component) && type != typeof(MonoBehaviour); type = type.BaseType)
+			for (Type type = c.GetType(); type != typeof(Component); type = type.BaseType)
 			{
 				bool engine = type.Assembly == typeof(Component).Assembly;
 				var flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
@@ -201,6 +205,8 @@ public class Session
 				}
 			}
 			output.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", values));
+			if (c is Renderer r && r.material != null)
+				output.WriteLine("  Material " + r.material.name + ": color=" + r.material.color + ", mainTextureOffset=" + r.material.mainTextureOffset + ", mainTextureScale=" + r.material.mainTextureScale);
 		}
 	}
 
