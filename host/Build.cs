@@ -11,13 +11,11 @@ static class Build
 	{
 		var go = new GameObject(name);
 		go.AddComponent<Renderer>().material = new Material(name);
-		go.transform.SetParentForBuild(parent);
+		if (parent != null) go.transform.parent = parent;
 		go.transform.localPosition = localPosition;
 		return go;
 	}
 	public static GameObject Obj(string name, Transform parent = null) { return Obj(name, parent, Vector3.zero); }
-
-	static void SetParentForBuild(this Transform t, Transform parent) { if (parent != null) t.parent = parent; }
 
 	public static GameObject Box(string name, string tag, Transform parent, Vector3 localPosition, Vector3 scale)
 	{

@@ -38,7 +38,8 @@ public class Session
 			// show and tap take a name with spaces too, such as Main Camera.
 			if ((words[0] == "show" || words[0] == "tap") && words.Length > 2 && !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
 				words = new[] { words[0], string.Join(" ", words.Skip(1)) };
-			session.Command(words);
+			try { session.Command(words); }
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { output.WriteLine("cannot read: " + line); }
 			session.Report();
 		}
 	}

@@ -190,14 +190,14 @@ namespace UnityEngine
 		static void DestroyTree(GameObject g)
 		{
 			g.transform.SetParentLocal(null);
-			foreach (Transform t in g.transform.GetComponentsInTree()) { t.gameObject.destroyed = true; objects.Remove(t.gameObject); }
+			foreach (Transform t in Tree(g.transform)) { t.gameObject.destroyed = true; objects.Remove(t.gameObject); }
 		}
 
-		internal static IEnumerable<Transform> GetComponentsInTree(this Transform t)
+		static IEnumerable<Transform> Tree(Transform t)
 		{
 			yield return t;
 			foreach (Transform c in t.children.ToList())
-				foreach (Transform d in c.GetComponentsInTree()) yield return d;
+				foreach (Transform d in Tree(c)) yield return d;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator it)
