@@ -17,9 +17,10 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b)
 		{
-			bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
+			bool an = Dead(a), bn = Dead(b);
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
+		static bool Dead(Object o) { return o is null || o.destroyed || o is Component c && c.go is object && c.go.destroyed; }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object other ? this == other : o is null && this == null; }
