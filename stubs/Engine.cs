@@ -243,7 +243,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

@@ -44,7 +44,7 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset = Vector2.zero;
-		public Vector2 mainTextureScale = Vector2.one;
+		public Vector2 mainTextureScale = new Vector2(1, 1);
 		public Material(string name) { this.name = name; }
 	}
 

@@ -119,12 +119,10 @@ namespace UnityEngine
 			Attach(tr);
 			Engine.objects.Add(this);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		internal void Attach(Component c) { c.go = this; components.Add(c); }
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeState; } }
 		public bool activeInHierarchy { get { return activeState && (tr.parent is null || tr.parent.gameObject.activeInHierarchy); } }
 		internal bool inScene { get { return !destroyed && !tr.root.gameObject.prefab; } }
@@ -247,7 +245,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }

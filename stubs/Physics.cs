@@ -85,11 +85,11 @@ namespace UnityEngine
 		static Vector3[] Axes(BoxCollider c) { return new[] { c.transform.right, c.transform.up, c.transform.forward }; }
 	}
 
-	public struct JointSpring { public float spring, damper, targetPosition; }
+	public struct JointSpring { public float spring; }
 
 	public struct WheelFrictionCurve { public float stiffness; }
 
-	public struct WheelHit { public float sidewaysSlip, forwardSlip; public Vector3 point; }
+	public struct WheelHit { public float sidewaysSlip; }
 
 	public class WheelCollider : Collider
 	{
