@@ -123,6 +123,7 @@ namespace UnityEngine
 		internal void Attach(Component c) { c.go = this; components.Add(c); }
 
 		public Transform transform { get { return tr; } }
+		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeState; } }
 		public bool activeInHierarchy { get { return activeState && (tr.parent is null || tr.parent.gameObject.activeInHierarchy); } }
 		internal bool inScene { get { return !destroyed && !tr.root.gameObject.prefab; } }
