@@ -35,10 +35,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in objects) g.destroyed = true;
-			objects.Clear();
-			toDestroy.Clear();
-			routines.Clear();
+			ClearScene();
 			reported.Clear();
 			log.Clear();
 			levelRequested = null;
