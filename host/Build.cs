@@ -70,13 +70,11 @@ static class Build
 	public static GameObject Named(Transform root, string name)
 	{
 		if (root.name == name) return root.gameObject;
-		foreach (Transform c in root.Children())
+		for (int i = 0; i < root.childCount; i++)
 		{
-			GameObject found = Named(c, name);
+			GameObject found = Named(root.GetChild(i), name);
 			if (found != null) return found;
 		}
 		return null;
 	}
-
-	static Transform[] Children(this Transform t) { return Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray(); }
 }
