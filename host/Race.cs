@@ -74,30 +74,36 @@ static partial class Scenes
 	// in-car camera and see-through targets.
 	static GameObject Vehicle(string name, type vehicle)
 	{
-		GameObject v = Prefab(name);
-		v.AddComponent<Rigidbody>().mass = 1000;
-		v.AddComponent<AudioSource>();
-		CarBehaviour behaviour = v.AddComponent<CarBehaviour>();
+		GameObject prefab = Prefab(name);
+		prefab.AddComponent<Rigidbody>().mass = 1000;
+		prefab.AddComponent<AudioSource>();
+		CarBehaviour behaviour = prefab.AddComponent<CarBehaviour>();
 		behaviour.vehicle = vehicle;
-		behaviour.carCamPos = Obj("carCamPos", v.transform, new Vector3(0, 1.2f, 0.5f)).transform;
-		Box("body", "checkpointCollider", v.transform, new Vector3(0, 0.5f, 0), new Vector3(1.6f, 1, 4));
-		Obj("targetTransparentFront", v.transform, new Vector3(0, 0.5f, 2));
-		Obj("targetTransparentRear", v.transform, new Vector3(0, 0.5f, -2));
-		return v;
+		behaviour.carCamPos = Obj("carCamPos", prefab.transform, new Vector3(0, 1.2f, 0.5f)).transform;
+		Box("body", "checkpointCollider", prefab.transform, new Vector3(0, 0.5f, 0), new Vector3(1.6f, 1, 4));
+		Obj("targetTransparentFront", prefab.transform, new Vector3(0, 0.5f, 2));
+		Obj("targetTransparentRear", prefab.transform, new Vector3(0, 0.5f, -2));
+		return prefab;
 	}
 
 	// A wheel collider 0.65 above the ground under a vehicle at the spawn, outside the body box.
-	static WheelCollider Wheel(GameObject v, string name, float x, float z)
+	static WheelCollider Wheel(GameObject vehicle, string name, float across, float along)
 	{
-		return Obj(name, v.transform, new Vector3(x, 0.15f, z)).AddComponent<WheelCollider>();
+		return Obj(name, vehicle.transform, new Vector3(across, 0.15f, along)).AddComponent<WheelCollider>();
 	}
 
-	static void Corners(GameObject v)
+	static readonly string[] Sides = { "fl", "fr", "rl", "rr" };
+
+	// The point at that height over a corner of the body: fl, fr, rl or rr.
+	static Vector3 Corner(string side, float height) { return new Vector3(side[1] == 'l' ? -1 : 1, height, side[0] == 'f' ? 1.5f : -1.5f); }
+
+	static void Corners(GameObject vehicle)
 	{
-		Wheel(v, "flCollider", -1, 1.5f);
-		Wheel(v, "frCollider", 1, 1.5f);
-		Wheel(v, "rlCollider", -1, -1.5f);
-		Wheel(v, "rrCollider", 1, -1.5f);
+		foreach (string side in Sides)
+		{
+			Vector3 corner = Corner(side, 0);
+			Wheel(vehicle, side + "Collider", corner.x, corner.z);
+		}
 	}
 
 	static void Backlights(out Material on, out Material off)
@@ -108,44 +114,51 @@ static partial class Scenes
 
 	static GameObject Car()
 	{
-		GameObject v = Vehicle("car", type.car);
-		Corners(v);
-		Controller c = v.AddComponent<Controller>();
-		Backlights(out c.matBacklightOn, out c.matBacklightOff);
-		Fill(c);
-		Fill(v.AddComponent<WheelPositions>());
-		return v;
+		GameObject vehicle = Vehicle("car", type.car);
+		Corners(vehicle);
+		Controller controller = vehicle.AddComponent<Controller>();
+		Backlights(out controller.matBacklightOn, out controller.matBacklightOff);
+		Fill(controller);
+		// Each damper stands up on the body and its rod low by its wheel holder, so that the two
+		// aim at each other as the holder swings.
+		foreach (string side in Sides)
+		{
+			Obj(side + "Damper", vehicle.transform, Corner(side, 1.2f));
+			Obj(side + "Rod", Obj(side + "WheelHolder", vehicle.transform).transform, Corner(side, 0.15f));
+		}
+		Fill(vehicle.AddComponent<WheelPositions>());
+		return vehicle;
 	}
 
 	static GameObject Tank()
 	{
-		GameObject v = Vehicle("tank", type.tank);
-		TankController c = v.AddComponent<TankController>();
+		GameObject vehicle = Vehicle("tank", type.tank);
+		TankController controller = vehicle.AddComponent<TankController>();
 		for (int i = 1; i <= 4; i++)
 		{
-			Wheel(v, "rCollider" + i, 1, i - 2.5f);
-			Wheel(v, "lCollider" + i, -1, i - 2.5f);
+			Wheel(vehicle, "rCollider" + i, 1, i - 2.5f);
+			Wheel(vehicle, "lCollider" + i, -1, i - 2.5f);
 		}
-		c.clipIdle = new AudioClip("idle");
-		c.clipGo = new AudioClip("go");
-		c.clipMax = new AudioClip("max");
-		c.clipDown = new AudioClip("down");
-		Fill(c);
-		GameObject cannon = Obj("cannon", v.transform, new Vector3(0, 1.5f, 2));
-		CarBehaviour behaviour = v.GetComponent<CarBehaviour>();
+		controller.clipIdle = new AudioClip("idle");
+		controller.clipGo = new AudioClip("go");
+		controller.clipMax = new AudioClip("max");
+		controller.clipDown = new AudioClip("down");
+		Fill(controller);
+		GameObject cannon = Obj("cannon", vehicle.transform, new Vector3(0, 1.5f, 2));
+		CarBehaviour behaviour = vehicle.GetComponent<CarBehaviour>();
 		behaviour.cannonParticles = cannon.AddComponent<ParticleSystem>();
 		behaviour.cannonAudio = cannon.AddComponent<AudioSource>();
-		VSensor2 sensor = v.AddComponent<VSensor2>();
+		VSensor2 sensor = vehicle.AddComponent<VSensor2>();
 		sensor.dir = direction.z;
 		// The left track runs over its four wheels and two upper points, front and rear.
-		Hermite track = v.AddComponent<Hermite>();
-		track.wCollider1 = c.lCollider1;
-		track.wCollider2 = c.lCollider2;
-		track.wCollider3 = c.lCollider3;
-		track.wCollider4 = c.lCollider4;
-		track.t5 = Obj("t5", v.transform, new Vector3(-1, 1, 2)).transform;
-		track.t6 = Obj("t6", v.transform, new Vector3(-1, 1, -2)).transform;
-		track.vectorUp = Obj("vectorUp", v.transform, new Vector3(-1, 5, 0)).transform;
+		Hermite track = vehicle.AddComponent<Hermite>();
+		track.wCollider1 = controller.lCollider1;
+		track.wCollider2 = controller.lCollider2;
+		track.wCollider3 = controller.lCollider3;
+		track.wCollider4 = controller.lCollider4;
+		track.t5 = Obj("t5", vehicle.transform, new Vector3(-1, 1, 2)).transform;
+		track.t6 = Obj("t6", vehicle.transform, new Vector3(-1, 1, -2)).transform;
+		track.vectorUp = Obj("vectorUp", vehicle.transform, new Vector3(-1, 5, 0)).transform;
 		track.sWeight = new float[] { 1, 1, 1, 1, 1, 1 };
 		track.tWeight = new float[] { 1, 1, 1, 1, 1, 1 };
 		GameObject link = Prefab("link");
@@ -153,86 +166,86 @@ static partial class Scenes
 		link.AddComponent<chain>();
 		track.link = link;
 		track.theVSensorScript = sensor;
-		track.tankObj = v.transform;
+		track.tankObj = vehicle.transform;
 		Fill(track);
-		return v;
+		return vehicle;
 	}
 
 	static GameObject Crawler()
 	{
-		GameObject v = Vehicle("crawler", type.crawler);
-		Corners(v);
-		foreach (string corner in new[] { "fl", "fr", "rl", "rr" })
+		GameObject vehicle = Vehicle("crawler", type.crawler);
+		Corners(vehicle);
+		foreach (string side in Sides)
 		{
-			float x = corner[1] == 'l' ? -1 : 1, z = corner[0] == 'f' ? 1.5f : -1.5f;
-			Wheel(v, corner + "WcForward", x, z + 0.6f);
-			Wheel(v, corner + "WcBackward", x, z - 0.6f);
+			Vector3 corner = Corner(side, 0);
+			Wheel(vehicle, side + "WcForward", corner.x, corner.z + 0.6f);
+			Wheel(vehicle, side + "WcBackward", corner.x, corner.z - 0.6f);
 		}
-		CrawlerController c = v.AddComponent<CrawlerController>();
-		Fill(c);
-		c.flWheel.localPosition = new Vector3(-1, 0.15f, 1.5f);
-		GameObject arm = Obj("beam", v.transform, new Vector3(-0.5f, 0.6f, 1.5f));
-		beam b = arm.AddComponent<beam>();
-		b.lowerBeam = Obj("lowerBeam", arm.transform, new Vector3(-1, 0, 0)).transform;
-		b.wheel = c.flWheel;
-		b.beamholder = arm.transform;
-		v.AddComponent<VSensor>().carObj = v.transform;
-		return v;
+		CrawlerController controller = vehicle.AddComponent<CrawlerController>();
+		Fill(controller);
+		controller.flWheel.localPosition = new Vector3(-1, 0.15f, 1.5f);
+		GameObject arm = Obj("beam", vehicle.transform, new Vector3(-0.5f, 0.6f, 1.5f));
+		beam beamScript = arm.AddComponent<beam>();
+		beamScript.lowerBeam = Obj("lowerBeam", arm.transform, new Vector3(-1, 0, 0)).transform;
+		beamScript.wheel = controller.flWheel;
+		beamScript.beamholder = arm.transform;
+		vehicle.AddComponent<VSensor>().carObj = vehicle.transform;
+		return vehicle;
 	}
 
 	static GameObject Drifter()
 	{
-		GameObject v = Vehicle("drifter", type.drifter);
-		Corners(v);
-		VSensor2 sensor = v.AddComponent<VSensor2>();
+		GameObject vehicle = Vehicle("drifter", type.drifter);
+		Corners(vehicle);
+		VSensor2 sensor = vehicle.AddComponent<VSensor2>();
 		sensor.dir = direction.x;
-		DriftController c = v.AddComponent<DriftController>();
-		c.velocitySensor = sensor;
-		Backlights(out c.matBacklightOn, out c.matBacklightOff);
-		Fill(c);
-		Fill(v.AddComponent<wheelPosDrift>());
-		return v;
+		DriftController controller = vehicle.AddComponent<DriftController>();
+		controller.velocitySensor = sensor;
+		Backlights(out controller.matBacklightOn, out controller.matBacklightOff);
+		Fill(controller);
+		Fill(vehicle.AddComponent<wheelPosDrift>());
+		return vehicle;
 	}
 
 	static GameObject Bigfoot()
 	{
-		GameObject v = Vehicle("bigfoot", type.bigfoot);
-		Corners(v);
-		Fill(v.AddComponent<BigfootController>());
-		WheelPosBigFoot w = v.AddComponent<WheelPosBigFoot>();
-		w.dampFactor = 5;
-		w.frontAufhaengung = Obj("frontAufhaengung", v.transform, new Vector3(0, 0.5f, 0)).transform;
-		w.fAxle = Obj("fAxle", w.frontAufhaengung, new Vector3(0, 0, 1.5f)).transform;
-		w.rearAufhaengung = Obj("rearAufhaengung", v.transform, new Vector3(0, 0.5f, 0)).transform;
-		w.rAxle = Obj("rAxle", w.rearAufhaengung, new Vector3(0, 0, -1.5f)).transform;
+		GameObject vehicle = Vehicle("bigfoot", type.bigfoot);
+		Corners(vehicle);
+		Fill(vehicle.AddComponent<BigfootController>());
+		WheelPosBigFoot wheels = vehicle.AddComponent<WheelPosBigFoot>();
+		wheels.dampFactor = 5;
+		wheels.frontAufhaengung = Obj("frontAufhaengung", vehicle.transform, new Vector3(0, 0.5f, 0)).transform;
+		wheels.fAxle = Obj("fAxle", wheels.frontAufhaengung, new Vector3(0, 0, 1.5f)).transform;
+		wheels.rearAufhaengung = Obj("rearAufhaengung", vehicle.transform, new Vector3(0, 0.5f, 0)).transform;
+		wheels.rAxle = Obj("rAxle", wheels.rearAufhaengung, new Vector3(0, 0, -1.5f)).transform;
 		// Each damper runs from the body down to its axle.
-		foreach (string side in new[] { "fl", "fr", "rl", "rr" })
+		foreach (string side in Sides)
 		{
-			float x = side[1] == 'l' ? -1 : 1, z = side[0] == 'f' ? 1.5f : -1.5f;
-			Obj(side + "Damper0", v.transform, new Vector3(x, 1.2f, z));
-			Obj(side + "Damper1", side[0] == 'f' ? w.fAxle : w.rAxle, new Vector3(x, 0, 0));
-			Obj(side + "Rod0", v.transform, new Vector3(x * 0.5f, 1.2f, z));
+			Vector3 corner = Corner(side, 1.2f);
+			Obj(side + "Damper0", vehicle.transform, corner);
+			Obj(side + "Damper1", side[0] == 'f' ? wheels.fAxle : wheels.rAxle, new Vector3(corner.x, 0, 0));
+			Obj(side + "Rod0", vehicle.transform, new Vector3(corner.x * 0.5f, 1.2f, corner.z));
 		}
-		Fill(w);
-		return v;
+		Fill(wheels);
+		return vehicle;
 	}
 
 	static GameObject HudPrefab()
 	{
 		GameObject hud = Prefab("hud");
-		Hud h = hud.AddComponent<Hud>();
+		Hud hudScript = hud.AddComponent<Hud>();
 		Camera cam = Cam("hudCamera", hud.transform, new Vector3(0, 0, -10), true, 20);
 		cam.tag = "Untagged";
-		h.cameraHud = cam;
-		h.mapMaterials = Materials("map", 10);
-		h.targetPos = Children(hud.transform, "target0", "target1", "target2");
-		h.cameraPlane = Obj("cameraPlane", hud.transform).transform;
-		h.cameraPlane.localScale = new Vector3(8, 8, 1);
+		hudScript.cameraHud = cam;
+		hudScript.mapMaterials = Materials("map", 10);
+		hudScript.targetPos = Children(hud.transform, "target0", "target1", "target2");
+		hudScript.cameraPlane = Obj("cameraPlane", hud.transform).transform;
+		hudScript.cameraPlane.localScale = new Vector3(8, 8, 1);
 		foreach (var (holder, part, tag) in new[] { ("action_battery_holder", "battery", "actionBattPlus"), ("action_ammo_holder", "ammo", "actionAmmoPlus"), ("action_tyres_holder", "tyres", "actionTyresPlus") })
 		{
-			Transform g = Obj(holder, hud.transform).transform;
-			Obj("button_" + part, g);
-			Box("button_" + part + "_collider", tag, g, Vector3.zero, Vector3.one);
+			Transform group = Obj(holder, hud.transform).transform;
+			Obj("button_" + part, group);
+			Box("button_" + part + "_collider", tag, group, Vector3.zero, Vector3.one);
 			Transform bars = Obj("bar_" + part + "_holder", hud.transform).transform;
 			Children(bars, "bar_" + part, "bar_black_" + part, "symbol_" + part);
 		}
@@ -241,22 +254,22 @@ static partial class Scenes
 		Box("button_fire_collider", "fire", fire, Vector3.zero, Vector3.one);
 		Transform final = Obj("finalTextHolder", hud.transform).transform;
 		Obj("finalText", final).AddComponent<TextMesh>();
-		Fill(h);
+		Fill(hudScript);
 		return hud;
 	}
 
 	static GameObject CheckpointSystem()
 	{
 		GameObject sys = Prefab("checkpointSystem");
-		CheckPoint c = sys.AddComponent<CheckPoint>();
-		c.checkpointHolder = Obj("checkpointHolder", sys.transform).transform;
-		c.checkpointArray = new[] { checkpointType.points, checkpointType.action, checkpointType.time }.Select(t =>
+		CheckPoint checkpoints = sys.AddComponent<CheckPoint>();
+		checkpoints.checkpointHolder = Obj("checkpointHolder", sys.transform).transform;
+		checkpoints.checkpointArray = new[] { checkpointType.points, checkpointType.action, checkpointType.time }.Select(kind =>
 		{
-			GameObject marker = Prefab("marker_" + t);
+			GameObject marker = Prefab("marker_" + kind);
 			marker.tag = "checkpoint";
 			marker.transform.localScale = new Vector3(4, 4, 4);
 			marker.AddComponent<BoxCollider>().isTrigger = true;
-			marker.AddComponent<CheckpointDetect>().currentType = t;
+			marker.AddComponent<CheckpointDetect>().currentType = kind;
 			return marker;
 		}).ToArray();
 		return sys;

@@ -27,6 +27,6 @@ public class SmoothLookAt : MonoBehaviour
 	{
 		if (!target) return;
 		Vector3 wanted = (target.position - transform.position).normalized;
-		transform.rotation = Quaternion.LookRotation(Vector3.Lerp(transform.forward, wanted, damping * Time.deltaTime));
+		transform.rotation = Quaternion.LookRotation(Vector3.Lerp(transform.forward, wanted, damping * Time.deltaTime), Vector3.up);
 	}
 }

@@ -31,7 +31,13 @@ namespace UnityEngine
 		public static readonly List<Touch> fingers = new List<Touch>();
 		public static Vector3 acceleration;
 
-		class Routine { public MonoBehaviour owner; public IEnumerator it; public double resumeAt; public int frame; }
+		class Routine
+		{
+			public MonoBehaviour owner;
+			public IEnumerator steps;
+			public double resumeAt;
+			public int frame;
+		}
 
 		public static void Reset()
 		{
@@ -56,108 +62,110 @@ namespace UnityEngine
 		public static void EndBuild()
 		{
 			building = false;
-			foreach (GameObject g in SceneObjects().Where(g => g.transform.parent is null)) AwakeTree(g);
+			foreach (GameObject root in SceneObjects().Where(found => found.transform.parent is null)) AwakeTree(root);
 		}
 
-		public static void MarkPrefab(GameObject go) { go.prefab = true; }
+		public static void MarkPrefab(GameObject gameObject) { gameObject.prefab = true; }
 
 		// Clears every scene object, for a level load.
 		public static void ClearScene()
 		{
-			foreach (GameObject g in objects) g.destroyed = true;
+			foreach (GameObject gameObject in objects) gameObject.destroyed = true;
 			objects.Clear();
 			routines.Clear();
 			toDestroy.Clear();
 		}
 
-		public static Component[] ComponentsOf(GameObject g) { return g.components.ToArray(); }
+		public static Component[] ComponentsOf(GameObject gameObject) { return gameObject.components.ToArray(); }
 
-		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.inScene).ToList(); }
+		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(found => found.inScene).ToList(); }
 
 		public static IEnumerable<T> SceneComponents<T>() where T : Component
 		{
-			return SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>().Where(c => !c.destroyed).ToList()).ToList();
+			return SceneObjects().Where(found => found.activeInHierarchy).SelectMany(found => found.components.OfType<T>().Where(component => !component.destroyed).ToList()).ToList();
 		}
 
-		internal static void AwakeTree(GameObject g)
+		internal static void AwakeTree(GameObject gameObject)
 		{
-			if (building || !g.inScene || !g.activeInHierarchy) return;
-			foreach (Component c in g.components.ToList()) Awake(c);
-			foreach (Transform t in g.transform.children.ToList()) AwakeTree(t.gameObject);
+			if (building || !gameObject.inScene || !gameObject.activeInHierarchy) return;
+			foreach (Component component in gameObject.components.ToList()) Awake(component);
+			foreach (Transform child in gameObject.transform.children.ToList()) AwakeTree(child.gameObject);
 		}
 
-		internal static void Awake(Component c)
+		internal static void Awake(Component component)
 		{
-			if (building || !(c is MonoBehaviour m) || m.awoken) return;
-			m.awoken = true;
-			Send(m, "Awake");
+			if (building || !(component is MonoBehaviour script) || script.awoken) return;
+			script.awoken = true;
+			Send(script, "Awake");
 		}
 
 		static MethodInfo Message(Type type, string name)
 		{
 			if (messages.TryGetValue((type, name), out MethodInfo found)) return found;
-			MethodInfo mi = null;
-			for (Type t = type; mi == null && t != typeof(MonoBehaviour); t = t.BaseType)
-				mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == name);
-			return messages[(type, name)] = mi;
+			for (Type declaring = type; found == null && declaring != typeof(MonoBehaviour); declaring = declaring.BaseType)
+				found = declaring.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(method => method.Name == name);
+			return messages[(type, name)] = found;
 		}
 
-		internal static void Send(MonoBehaviour m, string name, params object[] args)
+		internal static void Send(MonoBehaviour script, string name, params object[] args)
 		{
-			MethodInfo mi = Message(m.GetType(), name);
-			if (mi == null) return;
-			try { mi.Invoke(m, mi.GetParameters().Length == 0 ? null : args); }
-			catch (TargetInvocationException e) { Report(m.GetType().Name + "." + name, e.InnerException); }
+			MethodInfo method = Message(script.GetType(), name);
+			if (method == null) return;
+			try
+			{
+				method.Invoke(script, method.GetParameters().Length == 0 ? null : args);
+			}
+			catch (TargetInvocationException thrown) { Report(script.GetType().Name + "." + name, thrown.InnerException); }
 		}
 
-		static void Report(string where, Exception e)
+		static void Report(string where, Exception thrown)
 		{
-			string line = "exception in " + where + ": " + e.GetType().Name + ": " + e.Message;
+			string line = "exception in " + where + ": " + thrown.GetType().Name + ": " + thrown.Message;
 			if (reported.Add(line)) log.Add(line);
 		}
 
 		internal static void Print(string message) { log.Add("print: " + message); }
 
-		static bool Live(MonoBehaviour m) { return m.enabled && !m.destroyed && m.gameObject.inScene && m.gameObject.activeInHierarchy; }
+		static bool IsRunning(MonoBehaviour script) { return script.enabled && !script.destroyed && script.gameObject.inScene && script.gameObject.activeInHierarchy; }
 
-		static void Each(string message)
+		static void SendToAll(string message)
 		{
-			foreach (MonoBehaviour m in SceneComponents<MonoBehaviour>())
-				if (m.started && Live(m)) Send(m, message);
+			foreach (MonoBehaviour script in SceneComponents<MonoBehaviour>())
+				if (script.started && IsRunning(script)) Send(script, message);
 		}
 
 		static void StartPending()
 		{
 			List<MonoBehaviour> pending;
-			while ((pending = SceneComponents<MonoBehaviour>().Where(m => !m.started && Live(m)).ToList()).Count > 0)
-				foreach (MonoBehaviour m in pending)
+			while ((pending = SceneComponents<MonoBehaviour>().Where(script => !script.started && IsRunning(script)).ToList()).Count > 0)
+				foreach (MonoBehaviour script in pending)
 				{
-					m.started = true;
-					Send(m, "Start");
+					script.started = true;
+					Send(script, "Start");
 				}
 		}
 
-		internal static void SendToObject(GameObject g, string message, object arg)
+		internal static void SendToObject(GameObject gameObject, string message, object argument)
 		{
-			foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList())
-				if (Live(m)) Send(m, message, arg);
+			foreach (MonoBehaviour script in gameObject.components.OfType<MonoBehaviour>().ToList())
+				if (IsRunning(script)) Send(script, message, argument);
 		}
 
-		// One frame of dt seconds, in the engine's order.
-		public static void Frame(float dt)
+		// One frame of so many seconds, in the engine's order.
+		public static void Frame(float seconds)
 		{
 			frame++;
-			Time.deltaTime = dt;
-			time += dt;
+			Time.deltaTime = seconds;
+			time += seconds;
 			StartPending();
-			Each("FixedUpdate");
-			Physics.Step(dt);
-			Each("Update");
+			SendToAll("FixedUpdate");
+			Physics.Step(seconds);
+			SendToAll("Update");
 			RunRoutines();
-			Each("LateUpdate");
+			SendToAll("LateUpdate");
 			GUI.drawn.Clear();
-			Each("OnGUI");
+			SendToAll("OnGUI");
 			EndFrame();
 		}
 
@@ -165,64 +173,77 @@ namespace UnityEngine
 		{
 			mouseDown = false;
 			keyDown = null;
-			fingers.RemoveAll(f => f.phase == TouchPhase.Ended);
+			fingers.RemoveAll(finger => finger.phase == TouchPhase.Ended);
 			for (int i = 0; i < fingers.Count; i++)
 			{
-				Touch f = fingers[i];
-				f.phase = TouchPhase.Stationary;
-				fingers[i] = f;
+				Touch finger = fingers[i];
+				finger.phase = TouchPhase.Stationary;
+				fingers[i] = finger;
 			}
-			foreach (Object o in toDestroy.ToList())
+			foreach (Object thing in toDestroy.ToList())
 			{
-				if (o is GameObject g) DestroyTree(g);
-				else if (o is Component c && !(c is Transform))
+				if (thing is GameObject gameObject) DestroyTree(gameObject);
+				else if (thing is Component component && !(component is Transform))
 				{
-					c.destroyed = true;
-					c.gameObject.components.Remove(c);
+					component.destroyed = true;
+					component.gameObject.components.Remove(component);
 				}
 			}
 			toDestroy.Clear();
 		}
 
-		static void DestroyTree(GameObject g)
+		static void DestroyTree(GameObject gameObject)
 		{
-			g.transform.SetParentLocal(null);
-			foreach (Transform t in Tree(g.transform)) { t.gameObject.destroyed = true; objects.Remove(t.gameObject); }
+			gameObject.transform.SetParentLocal(null);
+			foreach (Transform part in Tree(gameObject.transform))
+			{
+				part.gameObject.destroyed = true;
+				objects.Remove(part.gameObject);
+			}
 		}
 
-		static IEnumerable<Transform> Tree(Transform t)
+		static IEnumerable<Transform> Tree(Transform top)
 		{
-			yield return t;
-			foreach (Transform c in t.children.ToList())
-				foreach (Transform d in Tree(c)) yield return d;
+			yield return top;
+			foreach (Transform child in top.children.ToList())
+				foreach (Transform below in Tree(child)) yield return below;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator it)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator steps)
 		{
-			var r = new Routine { owner = owner, it = it, frame = frame };
-			if (Step(r)) routines.Add(r);
+			var routine = new Routine { owner = owner, steps = steps, frame = frame };
+			if (Step(routine)) routines.Add(routine);
 			return new Coroutine();
 		}
 
-		static bool Step(Routine r)
+		static bool Step(Routine routine)
 		{
 			try
 			{
-				if (!r.it.MoveNext()) return false;
+				if (!routine.steps.MoveNext()) return false;
 			}
-			catch (Exception e) { Report(r.owner.GetType().Name + " coroutine", e); return false; }
-			r.resumeAt = r.it.Current is WaitForSeconds w ? time + w.seconds - 1e-6 : -1;
-			r.frame = frame;
+			catch (Exception thrown)
+			{
+				Report(routine.owner.GetType().Name + " coroutine", thrown);
+				return false;
+			}
+			routine.resumeAt = routine.steps.Current is WaitForSeconds wait ? time + wait.seconds - 1e-6 : -1;
+			routine.frame = frame;
 			return true;
 		}
 
 		static void RunRoutines()
 		{
-			foreach (Routine r in routines.ToList())
+			foreach (Routine routine in routines.ToList())
 			{
-				if (r.owner.destroyed || !r.owner.gameObject.inScene || !r.owner.gameObject.activeInHierarchy) { routines.Remove(r); continue; }
-				if (r.resumeAt < 0 ? r.frame >= frame : time < r.resumeAt) continue;
-				if (!Step(r)) routines.Remove(r);
+				MonoBehaviour owner = routine.owner;
+				if (owner.destroyed || !owner.gameObject.inScene || !owner.gameObject.activeInHierarchy)
+				{
+					routines.Remove(routine);
+					continue;
+				}
+				if (routine.resumeAt < 0 ? routine.frame >= frame : time < routine.resumeAt) continue;
+				if (!Step(routine)) routines.Remove(routine);
 			}
 		}
 	}
@@ -240,7 +261,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -274,14 +295,12 @@ namespace UnityEngine
 		public static void Quit() { Engine.quitRequested = true; }
 	}
 
-	// Kept in memory for the run.
+	// Kept in memory; the host reads them from its save file at its start and writes them back at its end.
 	public static class PlayerPrefs
 	{
 		public static readonly SortedDictionary<string, int> values = new SortedDictionary<string, int>(StringComparer.Ordinal);
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out int v) ? v : defaultValue; }
+		public static int GetInt(string key) { return values.TryGetValue(key, out int value) ? value : 0; }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteAll() { values.Clear(); }
 	}
 }

@@ -8,23 +8,35 @@ namespace UnityEngine
 	public struct Vector2
 	{
 		public float x, y;
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public Vector2(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y); }
 	}
 
 	public struct Vector3
 	{
 		public float x, y, z;
-		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+		public Vector3(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public float this[int i]
 		{
-			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
-			set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
+			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : throw new IndexOutOfRangeException(); }
+			set
+			{
+				if (i == 0) x = value;
+				else if (i == 1) y = value;
+				else if (i == 2) z = value;
+				else throw new IndexOutOfRangeException();
+			}
 		}
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
@@ -35,29 +47,39 @@ namespace UnityEngine
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-
-		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
-		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Vector3 v && this == v; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
-
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Magnitude(Vector3 v) { return v.magnitude; }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 Project(Vector3 v, Vector3 n)
+		public Vector3 normalized
 		{
-			float d = Dot(n, n);
-			return d < 1e-12f ? zero : n * (Dot(v, n) / d);
+			get
+			{
+				float length = magnitude;
+				return length > 1e-5f ? this / length : zero;
+			}
+		}
+
+		public static Vector3 operator +(Vector3 first, Vector3 second) { return new Vector3(first.x + second.x, first.y + second.y, first.z + second.z); }
+		public static Vector3 operator -(Vector3 first, Vector3 second) { return new Vector3(first.x - second.x, first.y - second.y, first.z - second.z); }
+		public static Vector3 operator -(Vector3 vector) { return new Vector3(-vector.x, -vector.y, -vector.z); }
+		public static Vector3 operator *(Vector3 vector, float factor) { return new Vector3(vector.x * factor, vector.y * factor, vector.z * factor); }
+		public static Vector3 operator *(float factor, Vector3 vector) { return vector * factor; }
+		public static Vector3 operator /(Vector3 vector, float divisor) { return new Vector3(vector.x / divisor, vector.y / divisor, vector.z / divisor); }
+		public static bool operator ==(Vector3 first, Vector3 second) { return (first - second).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector3 first, Vector3 second) { return !(first == second); }
+		public override bool Equals(object other) { return other is Vector3 vector && this == vector; }
+		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
+
+		public static float Dot(Vector3 first, Vector3 second) { return first.x * second.x + first.y * second.y + first.z * second.z; }
+		public static Vector3 Cross(Vector3 first, Vector3 second)
+		{
+			return new Vector3(first.y * second.z - first.z * second.y, first.z * second.x - first.x * second.z, first.x * second.y - first.y * second.x);
+		}
+		public static Vector3 Scale(Vector3 first, Vector3 second) { return new Vector3(first.x * second.x, first.y * second.y, first.z * second.z); }
+		public static float Distance(Vector3 first, Vector3 second) { return (first - second).magnitude; }
+		public static float Magnitude(Vector3 vector) { return vector.magnitude; }
+		public static Vector3 Lerp(Vector3 from, Vector3 to, float share) { return from + (to - from) * Mathf.Clamp01(share); }
+		public static Vector3 Project(Vector3 vector, Vector3 onto)
+		{
+			float square = Dot(onto, onto);
+			return square < 1e-12f ? zero : onto * (Dot(vector, onto) / square);
 		}
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x + 0f == 0 ? 0 : x, y == 0 ? 0 : y, z == 0 ? 0 : z); }
 	}
@@ -65,15 +87,21 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public float x, y, z, w;
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public Quaternion(float x, float y, float z, float w)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
-			Vector3 n = axis.normalized;
-			double h = angle * Mathf.Deg2Rad / 2;
-			float s = (float)Math.Sin(h);
-			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
+			Vector3 unit = axis.normalized;
+			double half = angle * Mathf.Deg2Rad / 2;
+			float sine = (float)Math.Sin(half);
+			return new Quaternion(unit.x * sine, unit.y * sine, unit.z * sine, (float)Math.Cos(half));
 		}
 
 		// Turns about z, then x, then y.
@@ -81,64 +109,57 @@ namespace UnityEngine
 		{
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
-		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		public static Quaternion Inverse(Quaternion rotation) { return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w); }
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude < 1e-10f) return identity;
-			Vector3 r = Vector3.Cross(up, f);
-			if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.forward, f);
-			r = r.normalized;
-			Vector3 u = Vector3.Cross(f, r);
-			return FromColumns(r, u, f);
+			Vector3 ahead = forward.normalized;
+			if (ahead.sqrMagnitude < 1e-10f) return identity;
+			Vector3 side = Vector3.Cross(up, ahead);
+			if (side.sqrMagnitude < 1e-10f) side = Vector3.Cross(Math.Abs(ahead.y) < 0.9f ? Vector3.up : Vector3.forward, ahead);
+			side = side.normalized;
+			Vector3 top = Vector3.Cross(ahead, side);
+			return FromColumns(side, top, ahead);
 		}
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
-		static Quaternion FromColumns(Vector3 c0, Vector3 c1, Vector3 c2)
+		static Quaternion FromColumns(Vector3 column0, Vector3 column1, Vector3 column2)
 		{
-			float m00 = c0.x, m10 = c0.y, m20 = c0.z, m01 = c1.x, m11 = c1.y, m21 = c1.z, m02 = c2.x, m12 = c2.y, m22 = c2.z;
-			float tr = m00 + m11 + m22;
-			Quaternion q;
-			if (tr > 0)
+			float m00 = column0.x, m10 = column0.y, m20 = column0.z, m01 = column1.x, m11 = column1.y, m21 = column1.z, m02 = column2.x, m12 = column2.y, m22 = column2.z;
+			float trace = m00 + m11 + m22;
+			if (trace > 0)
 			{
-				float s = (float)Math.Sqrt(tr + 1) * 2;
-				q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+				float scale = (float)Math.Sqrt(trace + 1) * 2;
+				return new Quaternion((m21 - m12) / scale, (m02 - m20) / scale, (m10 - m01) / scale, 0.25f * scale);
 			}
-			else if (m00 > m11 && m00 > m22)
+			if (m00 > m11 && m00 > m22)
 			{
-				float s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2;
-				q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+				float scale = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2;
+				return new Quaternion(0.25f * scale, (m01 + m10) / scale, (m02 + m20) / scale, (m21 - m12) / scale);
 			}
-			else if (m11 > m22)
+			if (m11 > m22)
 			{
-				float s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2;
-				q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+				float scale = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2;
+				return new Quaternion((m01 + m10) / scale, 0.25f * scale, (m12 + m21) / scale, (m02 - m20) / scale);
 			}
-			else
-			{
-				float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2;
-				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
-			}
-			return q;
+			float last = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2;
+			return new Quaternion((m02 + m20) / last, (m12 + m21) / last, 0.25f * last, (m10 - m01) / last);
 		}
 
-		public static Quaternion operator *(Quaternion a, Quaternion b)
+		public static Quaternion operator *(Quaternion first, Quaternion second)
 		{
 			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+				first.w * second.x + first.x * second.w + first.y * second.z - first.z * second.y,
+				first.w * second.y + first.y * second.w + first.z * second.x - first.x * second.z,
+				first.w * second.z + first.z * second.w + first.x * second.y - first.y * second.x,
+				first.w * second.w - first.x * second.x - first.y * second.y - first.z * second.z);
 		}
 
-		public static Vector3 operator *(Quaternion q, Vector3 v)
+		public static Vector3 operator *(Quaternion rotation, Vector3 vector)
 		{
-			Vector3 u = new Vector3(q.x, q.y, q.z);
-			Vector3 t = 2 * Vector3.Cross(u, v);
-			return v + q.w * t + Vector3.Cross(u, t);
+			Vector3 axis = new Vector3(rotation.x, rotation.y, rotation.z);
+			Vector3 twice = 2 * Vector3.Cross(axis, vector);
+			return vector + rotation.w * twice + Vector3.Cross(axis, twice);
 		}
 
 		// Angles in 0..360, for the z-x-y order of Euler.
@@ -148,18 +169,25 @@ namespace UnityEngine
 			{
 				float r02 = 2 * (x * z + w * y), r22 = 1 - 2 * (x * x + y * y), r12 = 2 * (y * z - w * x);
 				float r10 = 2 * (x * y + w * z), r11 = 1 - 2 * (x * x + z * z), r00 = 1 - 2 * (y * y + z * z), r20 = 2 * (x * z - w * y);
-				double ex = Math.Asin(Mathf.Clamp(-r12, -1, 1)), ey, ez;
-				if (Math.Abs(r12) < 0.99999f) { ey = Math.Atan2(r02, r22); ez = Math.Atan2(r10, r11); }
-				else { ey = Math.Atan2(-r20, r00); ez = 0; }
-				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
+				double aboutX = Math.Asin(Mathf.Clamp(-r12, -1, 1)), aboutY, aboutZ;
+				if (Math.Abs(r12) < 0.99999f)
+				{
+					aboutY = Math.Atan2(r02, r22);
+					aboutZ = Math.Atan2(r10, r11);
+				}
+				else
+				{
+					aboutY = Math.Atan2(-r20, r00);
+					aboutZ = 0;
+				}
+				return new Vector3(Wrap(aboutX), Wrap(aboutY), Wrap(aboutZ));
 			}
-			set { this = Euler(value.x, value.y, value.z); }
 		}
 
-		static float Wrap(double rad)
+		static float Wrap(double radians)
 		{
-			float d = (float)(rad * Mathf.Rad2Deg) % 360f;
-			return d < 0 ? d + 360f : d;
+			float degrees = (float)(radians * Mathf.Rad2Deg) % 360f;
+			return degrees < 0 ? degrees + 360f : degrees;
 		}
 	}
 
@@ -167,22 +195,38 @@ namespace UnityEngine
 	{
 		public Vector3 origin;
 		Vector3 dir;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			dir = direction.normalized;
+		}
 		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
 	}
 
 	public struct Rect
 	{
 		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+		public bool Contains(Vector2 point) { return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height; }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#}, {2:0.#}, {3:0.#})", x, y, width, height); }
 	}
 
 	public struct Color
 	{
 		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color green { get { return new Color(0, 1, 0); } }
@@ -191,10 +235,10 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color Lerp(Color a, Color b, float t)
+		public static Color Lerp(Color from, Color to, float share)
 		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+			share = Mathf.Clamp01(share);
+			return new Color(from.r + (to.r - from.r) * share, from.g + (to.g - from.g) * share, from.b + (to.b - from.b) * share, from.a + (to.a - from.a) * share);
 		}
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a); }
 	}
@@ -204,46 +248,34 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Sign(float f) { return f >= 0 ? 1f : -1f; }
-		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
-		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
-		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Round(float f) { return (float)Math.Round(f); }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static float Abs(float value) { return Math.Abs(value); }
+		public static float Sign(float value) { return value >= 0 ? 1f : -1f; }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp01(float value) { return Clamp(value, 0, 1); }
+		public static float Lerp(float from, float to, float share) { return from + (to - from) * Clamp01(share); }
+		public static float Asin(float value) { return (float)Math.Asin(value); }
+		public static float Atan(float value) { return (float)Math.Atan(value); }
+		public static float Tan(float value) { return (float)Math.Tan(value); }
+		public static float Pow(float value, float power) { return (float)Math.Pow(value, power); }
+		public static float Round(float value) { return (float)Math.Round(value); }
+		public static float Floor(float value) { return (float)Math.Floor(value); }
 
-		// Critically damped spring towards target, as a follow camera eases.
+		// Moves current a share of the way to target each frame, the frame's part of smoothTime
+		// (all the way when smoothTime is shorter than the frame), and gives the speed of that move.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
-			float dt = Time.deltaTime;
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, x = omega * dt;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float temp = (currentVelocity + omega * change) * dt;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (target - current > 0f == output > target)
-			{
-				output = target;
-				currentVelocity = dt > 0 ? (output - target) / dt : 0;
-			}
-			return output;
+			float next = current + (target - current) * Clamp01(Time.deltaTime / smoothTime);
+			currentVelocity = (next - current) / Time.deltaTime;
+			return next;
 		}
 	}
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(7);
-		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+		static System.Random generator = new System.Random(7);
+		public static void InitState(int seed) { generator = new System.Random(seed); }
+		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
+		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 	}
 }

@@ -16,34 +16,38 @@ namespace UnityEngine
 
 		public static Camera main
 		{
-			get { return Engine.SceneComponents<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
+			get { return Engine.SceneComponents<Camera>().FirstOrDefault(camera => camera.enabled && camera.tag == "MainCamera"); }
 		}
 
 		float Aspect { get { return (float)Screen.width / Screen.height; } }
 		float HalfHeight { get { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
 
 		// Screen origin bottom left, in pixels.
-		public Ray ScreenPointToRay(Vector3 p)
+		public Ray ScreenPointToRay(Vector3 point)
 		{
-			float sx = (p.x / Screen.width * 2 - 1) * HalfHeight * Aspect, sy = (p.y / Screen.height * 2 - 1) * HalfHeight;
-			Transform t = transform;
-			if (orthographic) return new Ray(t.position + t.right * sx + t.up * sy, t.forward);
-			return new Ray(t.position, t.forward + t.right * sx + t.up * sy);
+			float across = (point.x / Screen.width * 2 - 1) * HalfHeight * Aspect, upward = (point.y / Screen.height * 2 - 1) * HalfHeight;
+			Transform view = transform;
+			if (orthographic) return new Ray(view.position + view.right * across + view.up * upward, view.forward);
+			return new Ray(view.position, view.forward + view.right * across + view.up * upward);
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 p)
+		public Vector3 WorldToScreenPoint(Vector3 point)
 		{
-			Vector3 l = transform.InverseTransformDirection(p - transform.position);
-			float sx = l.x, sy = l.y;
-			if (!orthographic) { sx /= l.z; sy /= l.z; }
-			return new Vector3((sx / (HalfHeight * Aspect) + 1) / 2 * Screen.width, (sy / HalfHeight + 1) / 2 * Screen.height, l.z);
+			Vector3 local = transform.InverseTransformDirection(point - transform.position);
+			float across = local.x, upward = local.y;
+			if (!orthographic)
+			{
+				across /= local.z;
+				upward /= local.z;
+			}
+			return new Vector3((across / (HalfHeight * Aspect) + 1) / 2 * Screen.width, (upward / HalfHeight + 1) / 2 * Screen.height, local.z);
 		}
 	}
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Vector2 mainTextureOffset = Vector2.zero;
+		public Vector2 mainTextureOffset = new Vector2(0, 0);
 		public Vector2 mainTextureScale = new Vector2(1, 1);
 		public Material(string name) { this.name = name; }
 	}
@@ -69,7 +73,15 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material[] slots = new Material[1];
 
-		public Material material { get { return slots.Length > 0 ? slots[0] : null; } set { if (slots.Length == 0) slots = new Material[1]; slots[0] = value; } }
+		public Material material
+		{
+			get { return slots.Length > 0 ? slots[0] : null; }
+			set
+			{
+				if (slots.Length == 0) slots = new Material[1];
+				slots[0] = value;
+			}
+		}
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return (Material[])slots.Clone(); } set { slots = (Material[])value.Clone(); } }
 	}
@@ -107,9 +119,9 @@ namespace UnityEngine
 		public static GUISkin skin;
 
 		// True in the frame in which the mouse went down inside the rect (y counted from the top).
-		static bool Pressed(Rect r)
+		static bool Pressed(Rect position)
 		{
-			return Engine.mouseDown && r.Contains(new Vector2(Engine.mousePosition.x, Screen.height - Engine.mousePosition.y));
+			return Engine.mouseDown && position.Contains(new Vector2(Engine.mousePosition.x, Screen.height - Engine.mousePosition.y));
 		}
 
 		public static bool Button(Rect position, string text)
@@ -141,13 +153,13 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		float vol = 1;
+		float level = 1;
 		bool playing;
 		public float pitch = 1;
 		public AudioClip clip;
 		public bool loop;
 		public bool playOnAwake = true;
-		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
+		public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }

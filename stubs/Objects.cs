@@ -15,91 +15,86 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public static bool operator ==(Object a, Object b)
+		public static bool operator ==(Object first, Object second)
 		{
-			bool an = Dead(a), bn = Dead(b);
-			return an || bn ? an && bn : ReferenceEquals(a, b);
+			bool firstDead = Dead(first), secondDead = Dead(second);
+			return firstDead || secondDead ? firstDead && secondDead : ReferenceEquals(first, second);
 		}
-		static bool Dead(Object o) { return o is null || o.destroyed || o is Component c && c.go is object && c.go.destroyed; }
-		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
-		public override bool Equals(object o) { return o is Object other ? this == other : o is null && this == null; }
+		static bool Dead(Object thing) { return thing is null || thing.destroyed || thing is Component component && component.owner is object && component.owner.destroyed; }
+		public static bool operator !=(Object first, Object second) { return !(first == second); }
+		public static implicit operator bool(Object thing) { return thing != null; }
+		public override bool Equals(object other) { return other is Object thing ? this == thing : other is null && this == null; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
-
-		public static Object Instantiate(Object original)
-		{
-			Transform t = ((GameObject)original).transform;
-			return Instantiate(original, t.position, t.rotation);
-		}
 
 		// Copies the whole hierarchy: components are made anew, then their public fields copied,
 		// with references into the original hierarchy pointed at the copy.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			var src = (GameObject)original;
-			var map = new Dictionary<Object, Object>();
-			GameObject copy = Cloner.CloneTree(src, map);
-			foreach (var pair in map.ToList())
-				if (pair.Key is Component from) Cloner.CopyFields(from, (Component)pair.Value, map);
-			copy.name = src.name + "(Clone)";
+			var source = (GameObject)original;
+			var copies = new Dictionary<Object, Object>();
+			GameObject copy = Cloner.CloneTree(source, copies);
+			foreach (var pair in copies.ToList())
+				if (pair.Key is Component from) Cloner.CopyFields(from, (Component)pair.Value, copies);
+			copy.name = source.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			Engine.AwakeTree(copy);
 			return copy;
 		}
 
-		public static void Destroy(Object obj)
+		public static void Destroy(Object thing)
 		{
-			if (obj != null) Engine.toDestroy.Add(obj);
+			if (thing != null) Engine.toDestroy.Add(thing);
 		}
 	}
 
 	static class Cloner
 	{
-		internal static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+		internal static GameObject CloneTree(GameObject source, Dictionary<Object, Object> copies)
 		{
-			var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
-			go.activeState = src.activeSelf;
-			map[src] = go;
-			map[src.transform] = go.transform;
-			foreach (Component c in src.components)
+			var copy = new GameObject(source.name) { tag = source.tag };
+			copy.activeState = source.activeState;
+			copies[source] = copy;
+			copies[source.transform] = copy.transform;
+			foreach (Component component in source.components)
 			{
-				if (c is Transform) continue;
-				var n = (Component)Activator.CreateInstance(c.GetType(), true);
-				go.Attach(n);
-				map[c] = n;
+				if (component is Transform) continue;
+				var made = (Component)Activator.CreateInstance(component.GetType(), true);
+				copy.Attach(made);
+				copies[component] = made;
 			}
-			foreach (Transform child in src.transform.children)
+			foreach (Transform child in source.transform.children)
 			{
-				GameObject cc = CloneTree(child.gameObject, map);
-				cc.transform.SetParentLocal(go.transform);
+				GameObject childCopy = CloneTree(child.gameObject, copies);
+				childCopy.transform.SetParentLocal(copy.transform);
 			}
-			return go;
+			return copy;
 		}
 
-		internal static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+		internal static void CopyFields(Component from, Component to, Dictionary<Object, Object> copies)
 		{
-			for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
+			for (Type type = from.GetType(); type != typeof(Object); type = type.BaseType)
 			{
-				bool engine = t.Assembly == typeof(Object).Assembly;
+				bool engine = type.Assembly == typeof(Object).Assembly;
 				var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly | (engine ? BindingFlags.NonPublic : 0);
-				foreach (FieldInfo f in t.GetFields(flags))
-					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly) f.SetValue(to, Map(f.GetValue(from), map));
+				foreach (FieldInfo field in type.GetFields(flags))
+					if (!field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly) field.SetValue(to, CopyOf(field.GetValue(from), copies));
 			}
 		}
 
-		static object Map(object v, Dictionary<Object, Object> map)
+		// A reference into the copied hierarchy points at the copy; an array becomes a new array.
+		static object CopyOf(object value, Dictionary<Object, Object> copies)
 		{
-			if (v is Object o && map.TryGetValue(o, out Object m)) return m;
-			if (v is Array a)
+			if (value is Object thing && copies.TryGetValue(thing, out Object copy)) return copy;
+			if (value is Array array)
 			{
-				var n = (Array)a.Clone();
-				if (a.Rank == 1)
-					for (int i = 0; i < a.Length; i++) n.SetValue(Map(a.GetValue(i), map), i);
-				return n;
+				var made = (Array)array.Clone();
+				if (array.Rank == 1)
+					for (int i = 0; i < array.Length; i++) made.SetValue(CopyOf(array.GetValue(i), copies), i);
+				return made;
 			}
-			return v;
+			return value;
 		}
 	}
 
@@ -108,25 +103,27 @@ namespace UnityEngine
 		[NonSerialized] internal List<Component> components = new List<Component>();
 		[NonSerialized] internal bool activeState = true;
 		[NonSerialized] internal bool prefab;
-		[NonSerialized] readonly Transform tr;
+		[NonSerialized] readonly Transform ownTransform;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject(string name)
 		{
 			this.name = name;
-			tr = new Transform();
-			Attach(tr);
+			ownTransform = new Transform();
+			Attach(ownTransform);
 			Engine.objects.Add(this);
 		}
 
-		internal void Attach(Component c) { c.go = this; components.Add(c); }
+		internal void Attach(Component component)
+		{
+			component.owner = this;
+			components.Add(component);
+		}
 
-		public Transform transform { get { return tr; } }
+		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return activeState; } }
-		public bool activeInHierarchy { get { return activeState && (tr.parent is null || tr.parent.gameObject.activeInHierarchy); } }
-		internal bool inScene { get { return !destroyed && !tr.root.gameObject.prefab; } }
+		public bool activeInHierarchy { get { return activeState && (ownTransform.parent is null || ownTransform.parent.gameObject.activeInHierarchy); } }
+		internal bool inScene { get { return !destroyed && !ownTransform.root.gameObject.prefab; } }
 
 		public void SetActive(bool value)
 		{
@@ -134,41 +131,39 @@ namespace UnityEngine
 			if (value) Engine.AwakeTree(this);
 		}
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+		public Component GetComponent(Type type) { return components.FirstOrDefault(component => type.IsInstanceOfType(component) && !component.destroyed); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
-			Attach(c);
-			if (inScene && activeInHierarchy) Engine.Awake(c);
-			return c;
+			var component = (Component)Activator.CreateInstance(type, true);
+			Attach(component);
+			if (inScene && activeInHierarchy) Engine.Awake(component);
+			return component;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public static GameObject Find(string name) { return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(found => found.activeInHierarchy && found.tag == tag).ToArray(); }
 	}
 
 	public class Component : Object
 	{
-		[NonSerialized] internal GameObject go;
+		[NonSerialized] internal GameObject owner;
 
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner.transform; } }
+		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public override string name { get { return owner.name; } set { owner.name = value; } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return owner.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 	}
 
 	public class Behaviour : Component
@@ -199,21 +194,21 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
-				Vector3 p = position, s = lossyScale;
-				Quaternion r = rotation;
+				Vector3 worldPosition = position, worldScale = lossyScale;
+				Quaternion worldRotation = rotation;
 				SetParentLocal(value);
-				position = p;
-				rotation = r;
-				Vector3 ps = value is null ? Vector3.one : value.lossyScale;
-				localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
+				position = worldPosition;
+				rotation = worldRotation;
+				Vector3 parentScale = value is null ? Vector3.one : value.lossyScale;
+				localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
 			}
 		}
 
-		internal void SetParentLocal(Transform p)
+		internal void SetParentLocal(Transform newParent)
 		{
 			if (parentTransform != null) parentTransform.children.Remove(this);
-			parentTransform = p;
-			if (p != null) p.children.Add(this);
+			parentTransform = newParent;
+			if (newParent != null) newParent.children.Add(this);
 		}
 
 		public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
@@ -222,13 +217,13 @@ namespace UnityEngine
 
 		public Transform Find(string path)
 		{
-			Transform t = this;
+			Transform found = this;
 			foreach (string part in path.Split('/'))
 			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t is null) return null;
+				found = found.children.FirstOrDefault(child => child.name == part);
+				if (found is null) return null;
 			}
-			return t;
+			return found;
 		}
 
 		public Vector3 lossyScale { get { return parentTransform is null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
@@ -245,26 +240,26 @@ namespace UnityEngine
 			set { localRotation = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 InverseTransformPoint(Vector3 p)
+		public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
+		public Vector3 InverseTransformPoint(Vector3 point)
 		{
-			Vector3 l = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
-			return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
+			Vector3 local = Quaternion.Inverse(rotation) * (point - position), scale = lossyScale;
+			return new Vector3(Divide(local.x, scale.x), Divide(local.y, scale.y), Divide(local.z, scale.z));
 		}
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
-		static float Div(float a, float b) { return Math.Abs(b) < 1e-12f ? 0 : a / b; }
+		static float Divide(float value, float by) { return Math.Abs(by) < 1e-12f ? 0 : value / by; }
 
-		public void LookAt(Vector3 target, Vector3 worldUp)
+		void LookAt(Vector3 target, Vector3 worldUp)
 		{
-			Vector3 d = target - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+			Vector3 toTarget = target - position;
+			if (toTarget.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(toTarget, worldUp);
 		}
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
@@ -274,9 +269,9 @@ namespace UnityEngine
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
+			Quaternion turn = Quaternion.AngleAxis(angle, axis);
+			position = point + turn * (position - point);
+			rotation = turn * rotation;
 		}
 	}
 }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Impulse }
 
 	public struct RaycastHit
 	{
@@ -22,22 +22,26 @@ namespace UnityEngine
 		public bool isTrigger;
 		public bool enabled = true;
 
-		internal virtual bool Cast(Ray ray, out float distance) { distance = 0; return false; }
+		internal virtual bool Cast(Ray ray, out float distance)
+		{
+			distance = 0;
+			return false;
+		}
 		internal virtual bool Overlaps(Collider other) { return false; }
 	}
 
 	public class BoxCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
-		public Vector3 size = Vector3.one;
 
+		// A box of size 1, 1, 1 shaped by the transform's scale.
 		Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
 		Vector3 HalfExtents
 		{
 			get
 			{
-				Vector3 s = Vector3.Scale(size, transform.lossyScale) * 0.5f;
-				return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
+				Vector3 scale = transform.lossyScale * 0.5f;
+				return new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z));
 			}
 		}
 
@@ -45,44 +49,49 @@ namespace UnityEngine
 		internal override bool Cast(Ray ray, out float distance)
 		{
 			distance = 0;
-			Quaternion inv = Quaternion.Inverse(transform.rotation);
-			Vector3 o = inv * (ray.origin - WorldCenter), d = inv * ray.direction, e = HalfExtents;
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			Quaternion inverse = Quaternion.Inverse(transform.rotation);
+			Vector3 origin = inverse * (ray.origin - WorldCenter), direction = inverse * ray.direction, half = HalfExtents;
+			float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
-				if (Math.Abs(d[i]) < 1e-9f)
+				if (Math.Abs(direction[i]) < 1e-9f)
 				{
-					if (Math.Abs(o[i]) > e[i]) return false;
+					if (Math.Abs(origin[i]) > half[i]) return false;
 					continue;
 				}
-				float t1 = (-e[i] - o[i]) / d[i], t2 = (e[i] - o[i]) / d[i];
-				tmin = Math.Max(tmin, Math.Min(t1, t2));
-				tmax = Math.Min(tmax, Math.Max(t1, t2));
+				float near = (-half[i] - origin[i]) / direction[i], far = (half[i] - origin[i]) / direction[i];
+				enter = Math.Max(enter, Math.Min(near, far));
+				leave = Math.Min(leave, Math.Max(near, far));
 			}
-			if (tmax < tmin || tmin < 0) return false;
-			distance = tmin;
+			if (leave < enter || enter < 0) return false;
+			distance = enter;
 			return true;
 		}
 
 		// Separating-axis test of two oriented boxes.
 		internal override bool Overlaps(Collider other)
 		{
-			if (!(other is BoxCollider b)) return false;
-			Vector3[] ua = Axes(this), ub = Axes(b);
-			Vector3 ea = HalfExtents, eb = b.HalfExtents, d = b.WorldCenter - WorldCenter;
-			var tests = new List<Vector3>(ua.Concat(ub));
-			foreach (Vector3 x in ua) foreach (Vector3 y in ub) tests.Add(Vector3.Cross(x, y));
+			if (!(other is BoxCollider box)) return false;
+			Vector3[] ownAxes = Axes(this), otherAxes = Axes(box);
+			Vector3 ownHalf = HalfExtents, otherHalf = box.HalfExtents, between = box.WorldCenter - WorldCenter;
+			var tests = new List<Vector3>(ownAxes.Concat(otherAxes));
+			foreach (Vector3 ownAxis in ownAxes)
+				foreach (Vector3 otherAxis in otherAxes) tests.Add(Vector3.Cross(ownAxis, otherAxis));
 			foreach (Vector3 axis in tests)
 			{
 				if (axis.sqrMagnitude < 1e-8f) continue;
-				float ra = 0, rb = 0;
-				for (int i = 0; i < 3; i++) { ra += ea[i] * Math.Abs(Vector3.Dot(ua[i], axis)); rb += eb[i] * Math.Abs(Vector3.Dot(ub[i], axis)); }
-				if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb) return false;
+				float ownReach = 0, otherReach = 0;
+				for (int i = 0; i < 3; i++)
+				{
+					ownReach += ownHalf[i] * Math.Abs(Vector3.Dot(ownAxes[i], axis));
+					otherReach += otherHalf[i] * Math.Abs(Vector3.Dot(otherAxes[i], axis));
+				}
+				if (Math.Abs(Vector3.Dot(between, axis)) > ownReach + otherReach) return false;
 			}
 			return true;
 		}
 
-		static Vector3[] Axes(BoxCollider c) { return new[] { c.transform.right, c.transform.up, c.transform.forward }; }
+		static Vector3[] Axes(BoxCollider box) { return new[] { box.transform.right, box.transform.up, box.transform.forward }; }
 	}
 
 	public struct JointSpring { public float spring; }
@@ -105,24 +114,27 @@ namespace UnityEngine
 			get
 			{
 				Transform own = transform.root;
-				return Physics.RaycastAll(transform.position, -transform.up, radius + suspensionDistance).Any(h => h.transform.root != own);
+				return Physics.RaycastAll(transform.position, -transform.up, radius + suspensionDistance).Any(hit => hit.transform.root != own);
 			}
 		}
 
-		public float rpm
+		public float rpm { get { return isGrounded ? Vector3.Dot(BodyVelocity, transform.forward) / (2 * Mathf.PI * radius) * 60f : 0; } }
+
+		// The velocity of the vehicle's body, the first rigidbody up from the wheel.
+		Vector3 BodyVelocity
 		{
 			get
 			{
-				if (!isGrounded) return 0;
 				Rigidbody body = null;
-				for (Transform t = transform; t != null && body == null; t = t.parent) body = t.GetComponent<Rigidbody>();
-				return body == null ? 0 : Vector3.Dot(body.velocity, transform.forward) / (2 * Mathf.PI * radius) * 60f;
+				for (Transform part = transform; part != null && body == null; part = part.parent) body = part.GetComponent<Rigidbody>();
+				return body == null ? Vector3.zero : body.velocity;
 			}
 		}
 
+		// The slip is the body's speed across the wheel, along the wheel's right.
 		public bool GetGroundHit(out WheelHit hit)
 		{
-			hit = new WheelHit();
+			hit = new WheelHit { sidewaysSlip = Vector3.Dot(BodyVelocity, transform.right) };
 			return isGrounded;
 		}
 	}
@@ -136,29 +148,23 @@ namespace UnityEngine
 		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
 
-		void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) velocity += force / mass * Time.deltaTime;
-			else if (mode == ForceMode.Acceleration) velocity += force * Time.deltaTime;
-			else if (mode == ForceMode.Impulse) velocity += force / mass;
-			else velocity += force;
-		}
+		void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.deltaTime; }
 	}
 
 	public static class Physics
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static IEnumerable<Collider> Active() { return Engine.SceneComponents<Collider>().Where(c => c.enabled && !(c is WheelCollider)); }
+		static IEnumerable<Collider> Active() { return Engine.SceneComponents<Collider>().Where(collider => collider.enabled && !(collider is WheelCollider)); }
 
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
 		{
 			var ray = new Ray(origin, direction);
 			var hits = new List<RaycastHit>();
-			foreach (Collider c in Active())
-				if (c.Cast(ray, out float d) && d <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d });
-			return hits.OrderBy(h => h.distance).ToArray();
+			foreach (Collider collider in Active())
+				if (collider.Cast(ray, out float distance) && distance <= maxDistance)
+					hits.Add(new RaycastHit { collider = collider, distance = distance, point = ray.origin + ray.direction * distance });
+			return hits.OrderBy(hit => hit.distance).ToArray();
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
@@ -171,19 +177,19 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
 
 		// Moves each body by its velocity, then tells triggers about boxes that began to overlap.
-		internal static void Step(float dt)
+		internal static void Step(float seconds)
 		{
-			foreach (Rigidbody b in Engine.SceneComponents<Rigidbody>()) b.transform.position += b.velocity * dt;
+			foreach (Rigidbody body in Engine.SceneComponents<Rigidbody>()) body.transform.position += body.velocity * seconds;
 			List<Collider> all = Active().ToList();
 			var now = new HashSet<(Collider, Collider)>();
-			foreach (Collider t in all.Where(c => c.isTrigger))
-				foreach (Collider o in all)
-					if (o != t && !now.Contains((o, t)) && t.Overlaps(o))
+			foreach (Collider trigger in all.Where(collider => collider.isTrigger))
+				foreach (Collider other in all)
+					if (other != trigger && !now.Contains((other, trigger)) && trigger.Overlaps(other))
 					{
-						now.Add((t, o));
-						if (touching.Contains((t, o))) continue;
-						Engine.SendToObject(t.gameObject, "OnTriggerEnter", o);
-						Engine.SendToObject(o.gameObject, "OnTriggerEnter", t);
+						now.Add((trigger, other));
+						if (touching.Contains((trigger, other))) continue;
+						Engine.SendToObject(trigger.gameObject, "OnTriggerEnter", other);
+						Engine.SendToObject(other.gameObject, "OnTriggerEnter", trigger);
 					}
 			touching = now;
 		}

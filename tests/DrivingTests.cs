@@ -13,7 +13,8 @@ public class DrivingTests
 	{
 		string o = Race.FreeDrive(0, 0, Throttle + "run 0.3\nshow flCollider\nrun 0.5\nshow flCollider\nshow rlCollider\nshow particles\nshow car\n"
 			+ "release 300 300\n" + Brake + "run 0.2\nshow flCollider\nshow backlight1\nrun 0.4\nshow flCollider\n"
-			+ "tilt 0.3\nrun 1\nshow flCollider\nshow flWheelHolder\nrelease 900 300\n" + Throttle + "push car 0 0 30\nrun 0.1\nshow frCollider\n");
+			+ "tilt 0.3\nrun 1\nshow flCollider\nshow flWheelHolder\nrelease 900 300\n" + Throttle + "push car 0 0 30\nrun 0.1\nshow frCollider\nshow particles_slip_left\n"
+			+ "push car 30 0 0\nrun 0.1\nshow particles_slip_left\nplace car 0 3 0\nrun 0.1\ntilt 0.3 0.5\nrun 0.5\nshow car\n");
 		float[] motor = Race.Values(o, "motorTorque"), brake = Race.Values(o, "brakeTorque");
 		Assert.InRange(motor[0], 25, 32);
 		Assert.Equal(49, motor[1], 2);
@@ -27,6 +28,11 @@ public class DrivingTests
 		Assert.Equal(21.6, Race.Values(o, "steerAngle")[5], 1);
 		Assert.Contains("flWheelHolder active=True pos=(0, 0.5, 0) rot=(0, 21.6,", o);
 		Assert.Equal(0, motor[6]);
+		// Straight at speed the rear wheels raise no dust, pushed sideways they do.
+		var dust = System.Text.RegularExpressions.Regex.Matches(o, "particles_slip_left active[^>]*isPlaying=(\\w+)");
+		Assert.Equal(new[] { "False", "True" }, new[] { dust[0].Groups[1].Value, dust[1].Groups[1].Value });
+		// In the air, tilting forward from the take-off pitch pushes the body down.
+		Assert.Matches("velocity=\\(30, -[0-9]", o);
 	}
 
 	[Fact]

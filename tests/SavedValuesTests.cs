@@ -10,7 +10,7 @@ public class SavedValuesTests
 	public SavedValuesTests()
 	{
 		Engine.Reset();
-		PlayerPrefs.DeleteAll();
+		Play.NewSave();
 	}
 
 	[Fact]
@@ -29,7 +29,8 @@ public class SavedValuesTests
 		Numbers.SetInt("a1", "a2", 7);
 		PlayerPrefs.SetInt("a1", PlayerPrefs.GetInt("a1") + 100);
 		Assert.Equal(-1, Numbers.GetInt("a1", "a2"));
-		Assert.Equal(0, PlayerPrefs.GetInt(Keys.key_error, -5));
+		Assert.True(PlayerPrefs.HasKey(Keys.key_error));
+		Assert.Equal(0, PlayerPrefs.GetInt(Keys.key_error));
 		Assert.Equal("Error", Engine.levelRequested);
 	}
 

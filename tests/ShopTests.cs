@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -69,15 +70,27 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void BrokenSaveShowsTheErrorScreen()
+	public void DamagedSaveReadByALaterRunShowsTheErrorScreen()
 	{
-		Global.SaveMapID(3);
-		PlayerPrefs.SetInt(Keys.key_mapID1, 5);
-		string o = Play.Run("0", "tap exitButton\nrun 1\n");
-		Assert.Contains("load level Error", o);
-		Assert.Contains("errorText: \"The saved data was changed.\"", o);
-		Assert.Contains("quit", o);
-		PlayerPrefs.SetInt(Keys.key_error, 9);
-		Assert.Contains("errorText: \"Unknown Error\"", Play.Run("Error", ""));
+		string home = Directory.GetCurrentDirectory(), folder = Directory.CreateTempSubdirectory().FullName;
+		Directory.SetCurrentDirectory(folder);
+		try
+		{
+			Global.SaveMapID(3);
+			Play.Program("0", "");
+			File.WriteAllText("prefs.txt", File.ReadAllText("prefs.txt").Replace("mapID1 = 214", "mapID1 = 216"));
+			Play.NewSave();
+			string o = Play.Program("0", "tap exitButton\nrun 1\n");
+			Assert.Contains("load level Error", o);
+			Assert.Contains("errorText: \"The saved data was changed.\"", o);
+			Assert.Contains("quit", o);
+			File.WriteAllText("prefs.txt", "error = 9\n");
+			Assert.Contains("errorText: \"Unknown Error\"", Play.Program("Error", ""));
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(home);
+			Directory.Delete(folder, true);
+		}
 	}
 }
