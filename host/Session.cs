@@ -140,7 +140,7 @@ public class Session
 				Frame();
 				break;
 			case "press":
-				Engine.fingers.Add(new Touch { fingerId = Engine.fingers.Count, position = new Vector2(Number(words[1]), Number(words[2])), phase = TouchPhase.Began });
+				Engine.fingers.Add(new Touch { position = new Vector2(Number(words[1]), Number(words[2])), phase = TouchPhase.Began });
 				Frame();
 				break;
 			case "release":

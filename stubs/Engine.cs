@@ -51,7 +51,6 @@ namespace UnityEngine
 			fingers.Clear();
 			acceleration = Vector3.zero;
 			time = 0;
-			Time.timeScale = 1;
 			Random.InitState(7);
 			GUI.drawn.Clear();
 		}
@@ -267,7 +266,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
