@@ -20,9 +20,10 @@ static partial class Scenes
 		{
 			CheckTransparency see = holder.AddComponent<CheckTransparency>();
 			see.cameraObj = main.transform;
-			see.colliderArray = new[] { Box("house", "house", null, new Vector3(40, 5, 40), new Vector3(10, 10, 10)) };
+			see.colliderArray = new[] { Box("house", "house", null, new Vector3(40, 5, 40), new Vector3(10, 10, 10)),
+				Box("wall", "wall", null, new Vector3(60, 5, 40), new Vector3(10, 10, 10)) };
 			see.blendArray_0 = new[] { Obj("houseBlend", null, new Vector3(40, 11, 40)) };
-			see.matDiffuse = see.colliderArray[0].renderer.sharedMaterial = new Material("houseDiffuse");
+			see.matDiffuse = see.colliderArray[0].renderer.sharedMaterial = see.colliderArray[1].renderer.sharedMaterial = new Material("houseDiffuse");
 			see.matTransparent = new Material("houseTransparent");
 		}
 

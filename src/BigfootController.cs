@@ -166,7 +166,7 @@ public class BigfootController : UnityEngine.MonoBehaviour
 									this.theCarBehaviourScript.throttleOn = true;
 									this.backwardOn = false;
 								}
-								if (touches[i].phase == UnityEngine.TouchPhase.Stationary || touches[i].phase == UnityEngine.TouchPhase.Stationary)
+								if (touches[i].phase == UnityEngine.TouchPhase.Stationary || touches[i].phase == UnityEngine.TouchPhase.Moved)
 								{
 									this.theCarBehaviourScript.throttleOn = true;
 								}
@@ -188,7 +188,7 @@ public class BigfootController : UnityEngine.MonoBehaviour
 								{
 									this.brakesOn = true;
 								}
-								if (this.backwardOn && (touches[i].phase == UnityEngine.TouchPhase.Stationary || touches[i].phase == UnityEngine.TouchPhase.Stationary))
+								if (this.backwardOn && (touches[i].phase == UnityEngine.TouchPhase.Stationary || touches[i].phase == UnityEngine.TouchPhase.Moved))
 								{
 									this.theCarBehaviourScript.throttleOn = true;
 								}
@@ -196,6 +196,7 @@ public class BigfootController : UnityEngine.MonoBehaviour
 								{
 									this.brakesOn = false;
 									this.backwardOn = false;
+									this.backwardTimer = 0;
 								}
 							}
 						}

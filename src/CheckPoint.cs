@@ -463,7 +463,7 @@ public void SetCheckPoints (int id){
 		for (int i = 0; i < checkpointArrayNumber.Length; i++){
 			// The marker type comes from a random prefab, chosen apart from its position.
 			generatedCp[i] = (GameObject)Instantiate(
-				checkpointArray[(int)Mathf.Floor(Random.Range(0f,(float)checkpointArray.Length))],
+				checkpointArray[(int)Mathf.Floor(Random.Range(0,checkpointArray.Length))],
 				theCPSpawnScript.checkpoints[checkpointArrayNumber[i]].position, Quaternion.identity);
 			generatedCp[i].transform.GetComponent<CheckpointDetect>().theCheckPointScript = this;
 			generatedCp[i].transform.GetComponent<CheckpointDetect>().id = checkpointArrayNumber[i];

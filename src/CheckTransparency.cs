@@ -53,9 +53,9 @@ public void Update () {
 	matTransparent.color = color;
 	
 	for (int i = 0; i < colliderArray.Length; i++){
-		// The two flags alternate, so each direction of swap happens once per state change and not
-		// every frame.
-		if (setTransparent[i] && switchTransparency == true){
+		// Each entry's own material tells which swap is due, so each direction of swap happens once
+		// per state change of that entry and not every frame.
+		if (setTransparent[i] && colliderArray[i].renderer.sharedMaterial != matTransparent){
 			switchTransparency = false;
 			colliderArray[i].renderer.sharedMaterial = matTransparent;	
 			switchDiffuse = true;
@@ -63,7 +63,7 @@ public void Update () {
 			print("matTransparent");
 		}
 		
-		else if (!setTransparent[i] && switchDiffuse == true){
+		else if (!setTransparent[i] && colliderArray[i].renderer.sharedMaterial == matTransparent){
 			switchDiffuse = false;
 			colliderArray[i].renderer.sharedMaterial = matDiffuse;
 			switchTransparency = true;

@@ -402,7 +402,7 @@ public class Controller : MonoBehaviour
 								backwardOn = false;
 								doSwitch = true;
 							}
-							if (touches[i].phase == TouchPhase.Stationary || touches[i].phase == TouchPhase.Stationary)
+							if (touches[i].phase == TouchPhase.Stationary || touches[i].phase == TouchPhase.Moved)
 							{
 								theCarBehaviourScript.throttleOn = true;
 							}
@@ -427,7 +427,7 @@ public class Controller : MonoBehaviour
 								brakesOn = true;
 								doSwitch = true;
 							}
-							if (backwardOn && (touches[i].phase == TouchPhase.Stationary || touches[i].phase == TouchPhase.Stationary))
+							if (backwardOn && (touches[i].phase == TouchPhase.Stationary || touches[i].phase == TouchPhase.Moved))
 							{
 								theCarBehaviourScript.throttleOn = true;
 							}
@@ -435,6 +435,7 @@ public class Controller : MonoBehaviour
 							{
 								brakesOn = false;
 								backwardOn = false;
+								backwardTimer = 0f;
 								doSwitch = true;
 							}
 						}
@@ -442,7 +443,8 @@ public class Controller : MonoBehaviour
 				}
 			}
 			// A brake held while the front-right wheel is fully stopped for more than 0.5 s
-			// switches to reverse. The timer keeps counting across separate stops until it fires.
+			// switches to reverse. The timer keeps counting across separate stops until it fires or
+			// the brake finger lifts.
 			if (brakesOn && (double)frCollider.rpm == 0.0)
 			{
 				backwardTimer += Time.deltaTime;

@@ -342,6 +342,7 @@ public class CrawlerController : MonoBehaviour {
 								if (Input.touches[i].phase == TouchPhase.Ended){
 									brakesOn = false;
 									backwardOn = false;
+									backwardTimer = 0;
 									doSwitch = true;
 								}
 						} 

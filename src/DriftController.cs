@@ -242,6 +242,7 @@ public void Update () {
 							if (Input.touches[i].phase == TouchPhase.Ended){
 								brakesOn = false;
 								backwardOn = false;
+								backwardTimer = 0;
 								doSwitch = true;
 							}
 					} 

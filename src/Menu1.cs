@@ -442,7 +442,12 @@ public class Menu1 : MonoBehaviour
 	void ReturnMode()
 	{
 		if(lastMode == 1)
+		{
 			ShowModeDrive();
+			// HideGameModes hid start, so it shows again once a car and a map are chosen.
+			if(Global.LoadCarID() != -1 && Global.LoadMapID() != -1)
+				startObj.SetActive(true);
+		}
 		else if(lastMode == 2)
 			ShowModeLevel();
 	}

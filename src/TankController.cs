@@ -150,7 +150,7 @@ public class TankController : MonoBehaviour
 		centerOfScreen = (float)Screen.width / 2f;
 		sidewaysStiffness = rCollider1.sidewaysFriction.stiffness;
 		theCarBehaviourScript = (CarBehaviour)transform.GetComponent(typeof(CarBehaviour));
-		mTorque = maxMotorT * theCarBehaviourScript.torqueMulti;
+		mTorque = (maxMotorT *= theCarBehaviourScript.torqueMulti);
 		bTorque = maxBrakeT * theCarBehaviourScript.torqueMulti;
 		maxSpeed *= theCarBehaviourScript.maxSpeedMulti;
 	}
@@ -301,6 +301,7 @@ public class TankController : MonoBehaviour
 							}
 							brakesOn = false;
 							backwardOn = false;
+							backwardTimer = 0f;
 							doSwitch = true;
 						}
 					}
@@ -315,7 +316,7 @@ public class TankController : MonoBehaviour
 			}
 			// Reverse engages only after the brake has been held for more than 1.5 s with throttle
 			// off and the rear right wheel reading exactly 0 rpm. The timer is not reset if the
-			// wheel moves again.
+			// wheel moves again, only when the brake finger lifts.
 			if (brakesOn && (double)rCollider4.rpm == 0.0 && !throttleOn)
 			{
 				backwardTimer += Time.deltaTime;
@@ -366,8 +367,8 @@ public class TankController : MonoBehaviour
 	{
 		if (theCarBehaviourScript.useControlling)
 		{
-			// Recomputed every physics step from the battery: 80% of maxMotorT at empty, 100% at
-			// full. With batteryState 0 that is 16 from 20.
+			// Recomputed every physics step from the battery: 80% of maxMotorT (scaled by the torque
+			// multiplier in Start) at empty, 100% at full. With batteryState 0 that is 16 from 20.
 			mTorque = maxMotorT * (0.8f + 0.2f * theCarBehaviourScript.batteryState);
 			mTorque = Mathf.Clamp(mTorque, 0f, maxMotorT);
 			if (throttleOn && !brakesOn)

@@ -436,14 +436,14 @@ public class Tuning : MonoBehaviour
 		
 		for(int i = 0; i < items.Length; i++)
 		{
-			column = i;
+			column = i - 4*row;
 			if(column > 3)
 			{
 				column-=4;
 				row++;
 			}
 			
-			shift = start + new Vector3(i*rowSpace,-row*vertSpace);
+			shift = start + new Vector3(column*rowSpace,-row*vertSpace);
 			
 			items[i].localPosition = shift;
 		}
@@ -679,6 +679,8 @@ public class Tuning : MonoBehaviour
 		batteryButtonGroup.gameObject.SetActive(isActive);
 		// Wheel buttons stay hidden for car 1 even when everything else is enabled.
 		wheelsButtonGroup.gameObject.SetActive(isActive && !(currentCar == 1));
+		// The buy button belonged to an item of the car shown before.
+		buyButtonGroup.gameObject.SetActive(false);
 		
 		motorItemsHolder.gameObject.SetActive(isActive);
 		chassisItemsHolder.gameObject.SetActive(isActive);

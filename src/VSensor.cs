@@ -11,6 +11,7 @@ public class VSensor : MonoBehaviour {
 	private float timer;
 	private float dist;
 	private float currentSpeed;
+	private bool grounded;	//the ray hit the ground in the last measuring frame
 	
 	public Transform carObj;
 	
@@ -25,18 +26,21 @@ public class VSensor : MonoBehaviour {
 			timer += Time.deltaTime;
 				if (Physics.Raycast(transform.position, -transform.up, out vHit, distance))
 				{
-					// The first hit is measured from the zero vector, so the first interval can
-					// overstate the distance.
+					// Distance counts only between two hits in a row, so the first hit is not
+					// measured from the zero vector nor one after a miss from a stale point.
 					lastPosition = currentPosition;
 					currentPosition = vHit.point;
-					dist += Vector3.Magnitude(currentPosition - lastPosition);
+					if (grounded) dist += Vector3.Magnitude(currentPosition - lastPosition);
+					grounded = true;
 				}
+				else grounded = false;
 		}
 		else		//Loop is restarting the calculation every (default: 0.1) seconds.
 		{
-			// Distance in metres over the interval in seconds gives m/s, and 3.6 converts that to
-			// km/h. For example, 2 m in 0.1 s is 72 km/h.
-			currentSpeed = 3.6f*dist/interval;
+			// Distance in metres over the time it was gathered in seconds gives m/s, and 3.6
+			// converts that to km/h. For example, 2 m in 0.1 s is 72 km/h. The first hit after the
+			// last restart also measured that restart frame, taken as long as this one.
+			currentSpeed = 3.6f*dist/(timer + Time.deltaTime);
 			
 			// This prints the ground-based speed next to the rigidbody speed for comparison.
 			print(currentSpeed.ToString("000")+"    "+(3.6f*Vector3.Magnitude(carObj.rigidbody.velocity)).ToString("000"));

@@ -54,7 +54,8 @@ public class DrivingTests
 		Assert.Matches("clip=max, loop=True, playOnAwake=True, volume=0.[6-9]", o);
 		Assert.Matches("clip=idle, loop=True, playOnAwake=True, volume=0.[0-4]", o);
 		Assert.Equal(new[] { -45f, 45f }, new[] { Race.Values(o, "steerAngle")[2], Race.Values(o, "steerAngle")[3] });
-		Assert.Equal(20, motor[3], 2);
+		// The tank's torque multiplier (0.7 with no upgrade) holds in every physics step.
+		Assert.Equal(14, motor[3], 2);
 		var links = System.Text.RegularExpressions.Regex.Matches(o, "link\\(Clone\\) active=True pos=(\\S+ \\S+ \\S+)");
 		Assert.NotEqual(links[0].Groups[1].Value, links[1].Groups[1].Value);
 	}

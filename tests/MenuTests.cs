@@ -45,6 +45,8 @@ public class MenuTests
 		Global.SaveCarID(0);
 		Global.SaveMapID(3);
 		Assert.Contains("load level 13", Play.Run("0", "tap start\n"));
+		// Closing the more tab brings free drive back with its start button.
+		Assert.Contains("load level 13", Play.Run("0", "tap moreTab\nrun 1\ntap moreTab\nrun 1\ntap start\n"));
 	}
 
 	[Fact]

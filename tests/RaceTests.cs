@@ -118,15 +118,20 @@ public class RaceTests
 	public void CamerasFollowAndLayOutAndSceneryTurnsSeeThrough()
 	{
 		string o = Race.FreeDrive(0, 2, "push car 0 0 20\nrun 2\npush car 0 0 0\nrun 3\nshow cameraHolder\nshow car\nshow leftGroup\nshow rightGroup\n"
-			+ "place house 0 7 28\nplace tree 0 11 20\nrun 0.1\nshow tree\nplace house 40 5 40\nplace tree -40 5 40\nrun 0.1\nshow tree\n");
+			+ "place house 0 7 28\nplace tree 0 11 20\nrun 0.1\nshow tree\nplace wall 0 15 14\nrun 0.1\nshow wall\n"
+			+ "place house 40 5 40\nplace tree -40 5 40\nplace wall 60 5 40\nrun 0.1\nshow tree\nshow house\nshow wall\n");
 		Assert.InRange(Race.Values(o, "Z_currentDistance")[0], 39, 40.5f);
 		Assert.InRange(Race.Values(o, "Y_currentDistance")[0], 20, 25);
 		Assert.Contains("leftGroup active=True pos=(20, -100, -290)", o);
 		Assert.Contains("rightGroup active=True pos=(335.56, -100, -290)", o);
-		Assert.Contains("print: matTransparent", o);
 		Assert.Contains("Material treeTransparent", o);
-		Assert.Contains("print: matDiffuse", o);
 		Assert.Contains("Material tree:", o);
+		// Each blocking house entry swaps once on its own, then each swaps back.
+		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(o, "print: matTransparent").Count);
+		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(o, "print: matDiffuse").Count);
+		Assert.Contains("wall active=True pos=(0, 15, 14) rot=(0, 0, 0) tag=wall\n  Renderer: enabled=True, material=houseTransparent", o);
+		Assert.Contains("wall active=True pos=(60, 5, 40) rot=(0, 0, 0) tag=wall\n  Renderer: enabled=True, material=houseDiffuse", o);
+		Assert.Contains("house active=True pos=(40, 5, 40) rot=(0, 0, 0) tag=house\n  Renderer: enabled=True, material=houseDiffuse", o);
 	}
 
 	[Fact]
@@ -135,6 +140,6 @@ public class RaceTests
 		string o = Race.FreeDrive(2, 0, "run 1\nshow plasma\npush crawler 0 0 10\nrun 0.3\n");
 		Assert.Contains("fps: \"50.00\"", o);
 		Assert.Contains("mainTextureOffset=(0.1, 0.05)", o);
-		Assert.Matches("print: [0-9]{3}    036", o);
+		Assert.Contains("print: 036    036", o);
 	}
 }

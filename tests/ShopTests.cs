@@ -25,9 +25,10 @@ public class ShopTests
 		Assert.Contains("textCosts: \"Credits: 100\\nMin lvl: 4\"", o);
 		Assert.Contains("buyButtonGroup active=False", o);
 		Global.SavePlayerLevel(4);
-		o = Play.Run("4", "tap motor2\nshow buyButtonGroup\ntap motor1\nshow buyButtonGroup\n");
-		Assert.Contains("buyButtonGroup active=False", o);
-		Assert.Contains("buyButtonGroup active=True", o);
+		o = Play.Run("4", "tap motor2\nshow buyButtonGroup\ntap motor1\nshow buyButtonGroup\ntap toRight\nshow buyButtonGroup\n");
+		// Another car hides the buy button of the item shown before.
+		var shown = System.Text.RegularExpressions.Regex.Matches(o, "buyButtonGroup active=(\\w+)");
+		Assert.Equal(new[] { "False", "True", "False" }, new[] { shown[0].Groups[1].Value, shown[1].Groups[1].Value, shown[2].Groups[1].Value });
 	}
 
 	[Fact]
