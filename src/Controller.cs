@@ -124,12 +124,11 @@ public class Controller : MonoBehaviour
 	public virtual void Start()
 	{
 		// The centre of mass is lowered to y = -0.2 to make the car harder to roll.
-		float num = -0.2f;
-		Vector3 centerOfMass = base.rigidbody.centerOfMass;
-		float num2 = (centerOfMass.y = num);
-		Vector3 val = (base.rigidbody.centerOfMass = centerOfMass);
-		centerOfScreen = (float)Screen.width / 2f;
-		theCarBehaviourScript = (CarBehaviour)base.transform.GetComponent(typeof(CarBehaviour));
+		Vector3 centerOfMass = rigidbody.centerOfMass;
+		centerOfMass.y = -0.2f;
+		rigidbody.centerOfMass = centerOfMass;
+		centerOfScreen = Screen.width / 2f;
+		theCarBehaviourScript = (CarBehaviour)transform.GetComponent(typeof(CarBehaviour));
 		particles.gameObject.SetActive(theCarBehaviourScript.theGameManagerScript.useParticles);
 		particles_slip_left.gameObject.SetActive(theCarBehaviourScript.theGameManagerScript.useParticles);
 		particles_slip_right.gameObject.SetActive(theCarBehaviourScript.theGameManagerScript.useParticles);
@@ -139,7 +138,7 @@ public class Controller : MonoBehaviour
 		maxTorque *= theCarBehaviourScript.torqueMulti;
 		brakeTorque *= theCarBehaviourScript.torqueMulti;
 		// 76% of screen height is the top edge of the touch area for driving input.
-		maxTouchY = 76f * (float)Screen.height / 100f;
+		maxTouchY = 76f * Screen.height / 100f;
 	}
 
 	public virtual void FixedUpdate()
@@ -149,43 +148,35 @@ public class Controller : MonoBehaviour
 			// Grip depends on speed. Below 5 km/h all four wheels get full sideways stiffness so
 			// the car can pull away cleanly. Above that, stiffness drops to 0.022 so the car
 			// slides in turns.
-			if ((double)velo < 5.0)
+			if (velo < 5f)
 			{
-				float num = 1f;
-				WheelFrictionCurve sidewaysFriction = flCollider.sidewaysFriction;
-				float num2 = (sidewaysFriction.stiffness = num);
-				WheelFrictionCurve val = (flCollider.sidewaysFriction = sidewaysFriction);
-				float num3 = 1f;
-				WheelFrictionCurve sidewaysFriction2 = frCollider.sidewaysFriction;
-				float num4 = (sidewaysFriction2.stiffness = num3);
-				WheelFrictionCurve val2 = (frCollider.sidewaysFriction = sidewaysFriction2);
-				float num5 = 1f;
-				WheelFrictionCurve sidewaysFriction3 = rlCollider.sidewaysFriction;
-				float num6 = (sidewaysFriction3.stiffness = num5);
-				WheelFrictionCurve val3 = (rlCollider.sidewaysFriction = sidewaysFriction3);
-				float num7 = 1f;
-				WheelFrictionCurve sidewaysFriction4 = rrCollider.sidewaysFriction;
-				float num8 = (sidewaysFriction4.stiffness = num7);
-				WheelFrictionCurve val4 = (rrCollider.sidewaysFriction = sidewaysFriction4);
+				WheelFrictionCurve flFriction = flCollider.sidewaysFriction;
+				flFriction.stiffness = 1f;
+				flCollider.sidewaysFriction = flFriction;
+				WheelFrictionCurve frFriction = frCollider.sidewaysFriction;
+				frFriction.stiffness = 1f;
+				frCollider.sidewaysFriction = frFriction;
+				WheelFrictionCurve rlFriction = rlCollider.sidewaysFriction;
+				rlFriction.stiffness = 1f;
+				rlCollider.sidewaysFriction = rlFriction;
+				WheelFrictionCurve rrFriction = rrCollider.sidewaysFriction;
+				rrFriction.stiffness = 1f;
+				rrCollider.sidewaysFriction = rrFriction;
 			}
 			else
 			{
-				float num9 = 0.022f;
-				WheelFrictionCurve sidewaysFriction5 = flCollider.sidewaysFriction;
-				float num10 = (sidewaysFriction5.stiffness = num9);
-				WheelFrictionCurve val5 = (flCollider.sidewaysFriction = sidewaysFriction5);
-				float num11 = 0.022f;
-				WheelFrictionCurve sidewaysFriction6 = frCollider.sidewaysFriction;
-				float num12 = (sidewaysFriction6.stiffness = num11);
-				WheelFrictionCurve val6 = (frCollider.sidewaysFriction = sidewaysFriction6);
-				float num13 = 0.022f;
-				WheelFrictionCurve sidewaysFriction7 = rlCollider.sidewaysFriction;
-				float num14 = (sidewaysFriction7.stiffness = num13);
-				WheelFrictionCurve val7 = (rlCollider.sidewaysFriction = sidewaysFriction7);
-				float num15 = 0.022f;
-				WheelFrictionCurve sidewaysFriction8 = rrCollider.sidewaysFriction;
-				float num16 = (sidewaysFriction8.stiffness = num15);
-				WheelFrictionCurve val8 = (rrCollider.sidewaysFriction = sidewaysFriction8);
+				WheelFrictionCurve flFriction = flCollider.sidewaysFriction;
+				flFriction.stiffness = 0.022f;
+				flCollider.sidewaysFriction = flFriction;
+				WheelFrictionCurve frFriction = frCollider.sidewaysFriction;
+				frFriction.stiffness = 0.022f;
+				frCollider.sidewaysFriction = frFriction;
+				WheelFrictionCurve rlFriction = rlCollider.sidewaysFriction;
+				rlFriction.stiffness = 0.022f;
+				rlCollider.sidewaysFriction = rlFriction;
+				WheelFrictionCurve rrFriction = rrCollider.sidewaysFriction;
+				rrFriction.stiffness = 0.022f;
+				rrCollider.sidewaysFriction = rrFriction;
 			}
 			isGrounded = rlCollider.isGrounded || rrCollider.isGrounded || flCollider.isGrounded || frCollider.isGrounded;
 			if (throttleOn)
@@ -204,7 +195,7 @@ public class Controller : MonoBehaviour
 					// Dust shows when a rear wheel slips more than maxSlip sideways, or while the
 					// car is still slow. With a battery cap of 140 km/h, "slow" means below 80
 					// km/h. The threshold scales with the cap, so at 112 km/h it is 64 km/h.
-					if (!((double)Mathf.Abs(leftHit.sidewaysSlip) <= (double)maxSlip) || (double)Mathf.Abs(velo) < (double)(80f * maxSpeedWithBatteries / 140f))
+					if (!(Mathf.Abs(leftHit.sidewaysSlip) <= maxSlip) || Mathf.Abs(velo) < 80f * maxSpeedWithBatteries / 140f)
 					{
 						particles_slip_left.Play();
 					}
@@ -220,7 +211,7 @@ public class Controller : MonoBehaviour
 				if (rrCollider.isGrounded)
 				{
 					rrCollider.GetGroundHit(out rightHit);
-					if (!((double)Mathf.Abs(rightHit.sidewaysSlip) <= (double)maxSlip) || (double)Mathf.Abs(velo) < (double)(80f * maxSpeedWithBatteries / 140f))
+					if (!(Mathf.Abs(rightHit.sidewaysSlip) <= maxSlip) || Mathf.Abs(velo) < 80f * maxSpeedWithBatteries / 140f)
 					{
 						particles_slip_right.Play();
 					}
@@ -264,7 +255,7 @@ public class Controller : MonoBehaviour
 				if (rlCollider.isGrounded)
 				{
 					rlCollider.GetGroundHit(out leftHit);
-					if (!((double)Mathf.Abs(leftHit.sidewaysSlip) <= (double)maxSlip))
+					if (!(Mathf.Abs(leftHit.sidewaysSlip) <= maxSlip))
 					{
 						particles_slip_left.Play();
 					}
@@ -276,7 +267,7 @@ public class Controller : MonoBehaviour
 				if (rrCollider.isGrounded)
 				{
 					rrCollider.GetGroundHit(out rightHit);
-					if (!((double)Mathf.Abs(rightHit.sidewaysSlip) <= (double)maxSlip))
+					if (!(Mathf.Abs(rightHit.sidewaysSlip) <= maxSlip))
 					{
 						particles_slip_right.Play();
 					}
@@ -329,8 +320,8 @@ public class Controller : MonoBehaviour
 				// dirX points along their up axes. The force grows with the tilt change: a 0.1
 				// change gives 1000 at each point. It is zero while the tilt matches the
 				// reference.
-				base.rigidbody.AddForceAtPosition(10000f * (xRef - inputVector.y) * dirX1.up, dirX1.position);
-				base.rigidbody.AddForceAtPosition(10000f * (xRef - inputVector.y) * dirX2.up, dirX2.position);
+				rigidbody.AddForceAtPosition(10000f * (xRef - inputVector.y) * dirX1.up, dirX1.position);
+				rigidbody.AddForceAtPosition(10000f * (xRef - inputVector.y) * dirX2.up, dirX2.position);
 			}
 		}
 		else
@@ -352,7 +343,6 @@ public class Controller : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Controller controller = this;
 		if (theCarBehaviourScript.useControlling)
 		{
 			// Battery state sets the speed cap between 60% and 100% of maxSpeed. With maxSpeed 140
@@ -360,8 +350,8 @@ public class Controller : MonoBehaviour
 			// states from raising the cap above maxSpeed.
 			maxSpeedWithBatteries = maxSpeed * (0.6f + 0.4f * theCarBehaviourScript.batteryState);
 			maxSpeedWithBatteries = Mathf.Clamp(maxSpeedWithBatteries, 0f, maxSpeed);
-			velo = controller.GetVelocity();
-			if ((double)velo > (double)maxSpeedWithBatteries)
+			velo = GetVelocity();
+			if (velo > maxSpeedWithBatteries)
 			{
 				// Above the cap, drive torque is cut entirely rather than reduced.
 				currentTorque = 0f;
@@ -384,15 +374,13 @@ public class Controller : MonoBehaviour
 			if (Input.touchCount > 0)
 			{
 				Touch[] touches = Input.touches;
-				int i = 0;
-				for (int length = touches.Length; i < length; i++)
+				for (int i = 0; i < touches.Length; i++)
 				{
 					// Only touches between the action bar and 76% of screen height count, so taps
 					// on GUI bars do not drive the car.
-					if ((double)touches[i].position.y > (double)theCarBehaviourScript.theGUIScript.actionbarHeight && (double)touches[i].position.y < (double)maxTouchY)
+					if (touches[i].position.y > theCarBehaviourScript.theGUIScript.actionbarHeight && touches[i].position.y < maxTouchY)
 					{
-						fingerIsLeft = false;
-						fingerIsLeft = !((double)touches[i].position.x >= (double)centerOfScreen);
+						fingerIsLeft = !(touches[i].position.x >= centerOfScreen);
 						if (fingerIsLeft)
 						{
 							if (touches[i].phase == TouchPhase.Began)
@@ -445,10 +433,10 @@ public class Controller : MonoBehaviour
 			// A brake held while the front-right wheel is fully stopped for more than 0.5 s
 			// switches to reverse. The timer keeps counting across separate stops until it fires or
 			// the brake finger lifts.
-			if (brakesOn && (double)frCollider.rpm == 0.0)
+			if (brakesOn && frCollider.rpm == 0f)
 			{
 				backwardTimer += Time.deltaTime;
-				if ((double)backwardTimer > 0.5)
+				if (backwardTimer > 0.5f)
 				{
 					brakesOn = false;
 					backwardOn = true;
@@ -494,21 +482,19 @@ public class Controller : MonoBehaviour
 
 	public virtual void ControlWheels()
 	{
-		float num = flCollider.steerAngle;
-		Vector3 localEulerAngles = flWheelHolder.transform.localEulerAngles;
-		float num2 = (localEulerAngles.y = num);
-		Vector3 val = (flWheelHolder.transform.localEulerAngles = localEulerAngles);
-		num = frCollider.steerAngle;
-		localEulerAngles = frWheelHolder.transform.localEulerAngles;
-		num2 = (localEulerAngles.y = num);
-		val = (frWheelHolder.transform.localEulerAngles = localEulerAngles);
+		Vector3 flAngles = flWheelHolder.transform.localEulerAngles;
+		flAngles.y = flCollider.steerAngle;
+		flWheelHolder.transform.localEulerAngles = flAngles;
+		Vector3 frAngles = frWheelHolder.transform.localEulerAngles;
+		frAngles.y = frCollider.steerAngle;
+		frWheelHolder.transform.localEulerAngles = frAngles;
 	}
 
 	private float GetVelocity()
 	{
 		// Rigidbody speed is in m/s, and 3.6 converts it to km/h. All speed limits here are in
 		// km/h.
-		return 3.6f * base.rigidbody.velocity.magnitude;
+		return 3.6f * rigidbody.velocity.magnitude;
 	}
 
 	public virtual void LowPassFilterAccelerometer()
@@ -534,7 +520,7 @@ public class Controller : MonoBehaviour
 		{
 			targetVolume = 0f;
 		}
-		if ((double)Mathf.Abs(velo) < 10.0 && !throttleOn)
+		if (Mathf.Abs(velo) < 10f && !throttleOn)
 		{
 			targetVolume = 0f;
 		}
