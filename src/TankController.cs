@@ -142,12 +142,11 @@ public class TankController : MonoBehaviour
 	public virtual void Start()
 	{
 		// A lowered centre of mass keeps the rigidbody from tipping in hard turns.
-		float num = -0.2f;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
-		centerOfMass.y = num;
+		centerOfMass.y = -0.2f;
 		rigidbody.centerOfMass = centerOfMass;
 		// Touches left of this x-coordinate throttle; touches at or right of it brake or reverse.
-		centerOfScreen = (float)Screen.width / 2f;
+		centerOfScreen = Screen.width / 2f;
 		sidewaysStiffness = rCollider1.sidewaysFriction.stiffness;
 		theCarBehaviourScript = (CarBehaviour)transform.GetComponent(typeof(CarBehaviour));
 		mTorque = (maxMotorT *= theCarBehaviourScript.torqueMulti);
@@ -185,7 +184,7 @@ public class TankController : MonoBehaviour
 			audioMax.pitch = Mathf.Clamp(audioMax.pitch, 0.6f, 1f);
 			// Once speed drops below 5 after a release, the sound fades back from the max loop to
 			// the idle loop.
-			if ((double)(Mathf.Abs(lSpeed) + Mathf.Abs(rSpeed)) / 2.0 < 5.0 && checkMax)
+			if ((Mathf.Abs(lSpeed) + Mathf.Abs(rSpeed)) / 2f < 5f && checkMax)
 			{
 				maxTimer = 0f;
 				audioMaxPos = audioMaxStart;
@@ -195,11 +194,11 @@ public class TankController : MonoBehaviour
 			}
 			// The timers grow by 0.1 per second and serve as Lerp factors. Lerp clamps them at 1,
 			// so a fade finishes within about 10 s, and the cap of 3 only stops further growth.
-			if (!((double)idleTimer >= 3.0))
+			if (!(idleTimer >= 3f))
 			{
 				idleTimer += Time.deltaTime / 10f;
 			}
-			if (!((double)maxTimer >= 3.0))
+			if (!(maxTimer >= 3f))
 			{
 				maxTimer += Time.deltaTime / 10f;
 			}
@@ -218,19 +217,18 @@ public class TankController : MonoBehaviour
 			rotAngle = (theCarBehaviourScript.cameraObj.localRotation = Quaternion.Euler(0f, 0f, (0f - currentAngleCam) * 1f));
 			if (Input.touchCount > 0)
 			{
-				int num = 0;
+				int i = 0;
 				Touch[] touches = Input.touches;
-				int length = touches.Length;
-				while (num < length)
+				while (i < touches.Length)
 				{
 					// Touches over the action bar are for the GUI and never drive the vehicle.
-					if ((double)touches[num].position.y <= theCarBehaviourScript.theGUIScript.actionbarHeight)
+					if (touches[i].position.y <= theCarBehaviourScript.theGUIScript.actionbarHeight)
 					{
-						num++;
+						i++;
 						continue;
 					}
 					fingerIsLeft = false;
-					if (!((double)touches[num].position.x >= (double)centerOfScreen))
+					if (!(touches[i].position.x >= centerOfScreen))
 					{
 						fingerIsLeft = true;
 					}
@@ -240,7 +238,7 @@ public class TankController : MonoBehaviour
 					}
 					if (fingerIsLeft)
 					{
-						if (touches[num].phase == TouchPhase.Began)
+						if (touches[i].phase == TouchPhase.Began)
 						{
 							throttleOn = true;
 							theCarBehaviourScript.throttleOn = true;
@@ -252,23 +250,23 @@ public class TankController : MonoBehaviour
 							idleTimer = 0f;
 							audioIdlePos = 0f;
 							checkMax = false;
-							if ((double)currentSpeed < 5.0)
+							if (currentSpeed < 5f)
 							{
 								smokeParticles.Play();
 							}
 						}
-						if (touches[num].phase == TouchPhase.Stationary)
+						if (touches[i].phase == TouchPhase.Stationary)
 						{
 							theCarBehaviourScript.throttleOn = true;
 						}
-						if (touches[num].phase == TouchPhase.Ended)
+						if (touches[i].phase == TouchPhase.Ended)
 						{
 							throttleOn = false;
 							doSwitch = true;
 							checkMax = true;
 							// The wind-down clip plays only if the engine was revving above pitch
 							// 0.7.
-							if ((double)audioMax.pitch > 0.7)
+							if (audioMax.pitch > 0.7f)
 							{
 								audioDown.Play();
 							}
@@ -280,21 +278,21 @@ public class TankController : MonoBehaviour
 					if (!fingerIsLeft && Input.touchCount < 3)
 					{
 						doSwitch = true;
-						if (touches[num].phase == TouchPhase.Began)
+						if (touches[i].phase == TouchPhase.Began)
 						{
 							brakesOn = true;
 							doSwitch = true;
 						}
-						if (backwardOn && touches[num].phase == TouchPhase.Stationary)
+						if (backwardOn && touches[i].phase == TouchPhase.Stationary)
 						{
 							theCarBehaviourScript.throttleOn = true;
 						}
-						if (touches[num].phase == TouchPhase.Ended)
+						if (touches[i].phase == TouchPhase.Ended)
 						{
 							if (backwardOn)
 							{
 								checkMax = true;
-								if ((double)audioMax.pitch > 0.7)
+								if (audioMax.pitch > 0.7f)
 								{
 									audioDown.Play();
 								}
@@ -305,7 +303,7 @@ public class TankController : MonoBehaviour
 							doSwitch = true;
 						}
 					}
-					num++;
+					i++;
 				}
 			}
 			else
@@ -317,10 +315,10 @@ public class TankController : MonoBehaviour
 			// Reverse engages only after the brake has been held for more than 1.5 s with throttle
 			// off and the rear right wheel reading exactly 0 rpm. The timer is not reset if the
 			// wheel moves again, only when the brake finger lifts.
-			if (brakesOn && (double)rCollider4.rpm == 0.0 && !throttleOn)
+			if (brakesOn && rCollider4.rpm == 0f && !throttleOn)
 			{
 				backwardTimer += Time.deltaTime;
-				if (!((double)backwardTimer <= 1.5))
+				if (!(backwardTimer <= 1.5f))
 				{
 					brakesOn = false;
 					backwardOn = true;
@@ -332,7 +330,7 @@ public class TankController : MonoBehaviour
 					idleTimer = 0f;
 					audioIdlePos = 0f;
 					checkMax = false;
-					if ((double)currentSpeed < 5.0)
+					if (currentSpeed < 5f)
 					{
 						smokeParticles.Play();
 					}
@@ -436,11 +434,11 @@ public class TankController : MonoBehaviour
 			// multiply by the circumference to get metres per second. For example, radius 0.5 and
 			// every wheel at 120 rpm gives 2π·0.5·480/240 ≈ 6.28 m/s. Update multiplies this by
 			// 3.6 to get km/h.
-			rSpeed = 2f * (float)Math.PI * rCollider1.radius * (rCollider1.rpm + rCollider2.rpm + rCollider3.rpm + rCollider4.rpm) / 240f;
-			lSpeed = 2f * (float)Math.PI * lCollider1.radius * (lCollider1.rpm + lCollider2.rpm + lCollider3.rpm + lCollider4.rpm) / 240f;
+			rSpeed = 2f * Mathf.PI * rCollider1.radius * (rCollider1.rpm + rCollider2.rpm + rCollider3.rpm + rCollider4.rpm) / 240f;
+			lSpeed = 2f * Mathf.PI * lCollider1.radius * (lCollider1.rpm + lCollider2.rpm + lCollider3.rpm + lCollider4.rpm) / 240f;
 			// Cutting motor torque past the cap lets speed fall back. Brake torque set above is
 			// left as it is.
-			if ((double)currentSpeed > (double)maxSpeedWithBatteries)
+			if (currentSpeed > maxSpeedWithBatteries)
 			{
 				rCollider1.motorTorque = (rCollider2.motorTorque = (rCollider3.motorTorque = (rCollider4.motorTorque = 0f)));
 				lCollider1.motorTorque = (lCollider2.motorTorque = (lCollider3.motorTorque = (lCollider4.motorTorque = 0f)));
