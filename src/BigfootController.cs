@@ -97,7 +97,7 @@ public class BigfootController : UnityEngine.MonoBehaviour
 		centerOfMass.y = -0.2f;
 		this.rigidbody.centerOfMass = centerOfMass;
 		this.centerOfScreen = UnityEngine.Screen.width / 2f;
-		this.theCarBehaviourScript = ((CarBehaviour)this.transform.GetComponent(typeof(CarBehaviour)));
+		this.theCarBehaviourScript = (CarBehaviour)this.transform.GetComponent(typeof(CarBehaviour));
 		// Example: with maxSpeedMulti 0.9, the 90 km/h base becomes 81 km/h.
 		this.maxSpeed = this.maxSpeed * this.theCarBehaviourScript.maxSpeedMulti;
 		this.maxTorque = this.maxTorque * this.theCarBehaviourScript.torqueMulti;
@@ -130,17 +130,15 @@ public class BigfootController : UnityEngine.MonoBehaviour
 			this.LowPassFilterAccelerometer();
 			// A full sideways tilt of 1 g maps to 72 degrees, and the clamp keeps steering within
 			// plus or minus 30 degrees.
-			this.currentAngle = (((90f * this.accelX) * 0.8f));
-			this.currentAngleCam = ((90f * this.accelCam));
+			this.currentAngle = 90f * this.accelX * 0.8f;
+			this.currentAngleCam = 90f * this.accelCam;
 			this.currentAngle = UnityEngine.Mathf.Clamp(this.currentAngle, -30f, 30f);
 			this.currentAngleCam = UnityEngine.Mathf.Clamp(this.currentAngleCam, -30f, 30f);
 			this.rotAngle = UnityEngine.Quaternion.identity;
 			if (UnityEngine.Input.touchCount > 0)
 			{
-				int i = 0;
 				UnityEngine.Touch[] touches = UnityEngine.Input.touches;
-				int count = touches.Length;
-				for (; i < count; i++)
+				for (int i = 0; i < touches.Length; i++)
 				{
 					if (touches[i].position.y > this.theCarBehaviourScript.theGUIScript.actionbarHeight)
 					{
