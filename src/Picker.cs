@@ -86,7 +86,7 @@ public class Picker : MonoBehaviour
 
 	public void Start()
 	{
-		int num = Global.LoadPlayerLevel();
+		int playerLevel = Global.LoadPlayerLevel();
 		// A first pass counts the items that qualify, because the second pass needs the final
 		// count to space the items by 360/objects degrees.
 		this.objects = 0;
@@ -94,90 +94,90 @@ public class Picker : MonoBehaviour
 		{
 			// -1 means no map has been chosen, so every car is shown; otherwise only the cars that
 			// the chosen map allows.
-			int num2 = Global.LoadMapID();
-			if (num2 != -1)
+			int mapID = Global.LoadMapID();
+			if (mapID != -1)
 			{
 				for (int i = 0; i < this.objectPrefabArray.Length; i++)
 				{
 					// Only the chosen map's level requirement is tested here. Car requirements are
 					// checked later, when a car is clicked.
-					if (this.selectableMapsArray[i][num2] == 1 && this.levelRequirements[num2] - 318 <= num)
+					if (this.selectableMapsArray[i][mapID] == 1 && this.levelRequirements[mapID] - 318 <= playerLevel)
 					{
 						this.objects++;
 					}
 				}
 				for (int j = 0; j < this.objectPrefabArray.Length; j++)
 				{
-					if (this.selectableMapsArray[j][num2] != 1 || this.levelRequirements[num2] - 318 > num)
+					if (this.selectableMapsArray[j][mapID] != 1 || this.levelRequirements[mapID] - 318 > playerLevel)
 					{
 						continue;
 					}
 					// The prefab and its box share one spawn point; the box records the item's
 					// index for click handling.
-					UnityEngine.Object.Instantiate(this.objectPrefabArray[j], this.objectSpawn.position, this.objectSpawn.rotation);
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
-					((PickerBox)gameObject.GetComponent(typeof(PickerBox))).LockNumber(j);
+					Instantiate(this.objectPrefabArray[j], this.objectSpawn.position, this.objectSpawn.rotation);
+					GameObject box = (GameObject)Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
+					((PickerBox)box.GetComponent(typeof(PickerBox))).LockNumber(j);
 					// Moves the spawn point around the Y axis to the next slot on the circle.
-					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / (float)this.objects);
+					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / this.objects);
 				}
 			}
 			else
 			{
 				this.objects = this.objectPrefabArray.Length;
-				for (int num3 = 0; num3 < this.objectPrefabArray.Length; num3++)
+				for (int i = 0; i < this.objectPrefabArray.Length; i++)
 				{
-					UnityEngine.Object.Instantiate(this.objectPrefabArray[num3], this.objectSpawn.position, this.objectSpawn.rotation);
-					GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
-					((PickerBox)gameObject2.GetComponent(typeof(PickerBox))).LockNumber(num3);
-					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / (float)this.objects);
+					Instantiate(this.objectPrefabArray[i], this.objectSpawn.position, this.objectSpawn.rotation);
+					GameObject box = (GameObject)Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
+					((PickerBox)box.GetComponent(typeof(PickerBox))).LockNumber(i);
+					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / this.objects);
 				}
 			}
 		}
 		else if (this.typeToPick == pickType.map)
 		{
 			// -1 means no car has been chosen, so maps are filtered by player level only.
-			int num4 = Global.LoadCarID();
+			int carID = Global.LoadCarID();
 			int i;
-			if (num4 != -1)
+			if (carID != -1)
 			{
 				for (i = 0; i < this.objectPrefabArray.Length; i++)
 				{
-					if (this.selectableMapsArray[num4][i] == 1 && this.levelRequirements[i] - 318 <= num)
+					if (this.selectableMapsArray[carID][i] == 1 && this.levelRequirements[i] - 318 <= playerLevel)
 					{
 						this.objects++;
 					}
 				}
 				for (i = 0; i < this.objectPrefabArray.Length; i++)
 				{
-					if (this.selectableMapsArray[num4][i] != 1 || this.levelRequirements[i] - 318 > num)
+					if (this.selectableMapsArray[carID][i] != 1 || this.levelRequirements[i] - 318 > playerLevel)
 					{
 						continue;
 					}
-					UnityEngine.Object.Instantiate(this.objectPrefabArray[i], this.objectSpawn.position, this.objectSpawn.rotation);
-					GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
-					((PickerBox)gameObject3.GetComponent(typeof(PickerBox))).LockNumber(i);
-					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / (float)this.objects);
+					Instantiate(this.objectPrefabArray[i], this.objectSpawn.position, this.objectSpawn.rotation);
+					GameObject box = (GameObject)Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
+					((PickerBox)box.GetComponent(typeof(PickerBox))).LockNumber(i);
+					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / this.objects);
 				}
 			}
 			else
 			{
 				for (i = 0; i < this.objectPrefabArray.Length; i++)
 				{
-					if (this.levelRequirements[i] - 318 <= num)
+					if (this.levelRequirements[i] - 318 <= playerLevel)
 					{
 						this.objects++;
 					}
 				}
 				for (i = 0; i < this.objectPrefabArray.Length; i++)
 				{
-					if (this.levelRequirements[i] - 318 > num)
+					if (this.levelRequirements[i] - 318 > playerLevel)
 					{
 						continue;
 					}
-					UnityEngine.Object.Instantiate(this.objectPrefabArray[i], this.objectSpawn.position, this.objectSpawn.rotation);
-					GameObject gameObject4 = (GameObject)UnityEngine.Object.Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
-					((PickerBox)gameObject4.GetComponent(typeof(PickerBox))).LockNumber(i);
-					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / (float)this.objects);
+					Instantiate(this.objectPrefabArray[i], this.objectSpawn.position, this.objectSpawn.rotation);
+					GameObject box = (GameObject)Instantiate(this.boxPrefab, this.objectSpawn.position, this.objectSpawn.rotation);
+					((PickerBox)box.GetComponent(typeof(PickerBox))).LockNumber(i);
+					this.objectSpawn.RotateAround(Vector3.zero, Vector3.up, 360f / this.objects);
 				}
 			}
 		}
@@ -198,9 +198,8 @@ public class Picker : MonoBehaviour
 	{
 		// Eases toward the target angle each frame instead of snapping to it.
 		this.rotatorAngle = Mathf.Lerp(this.rotatorAngle, this.anglePos, 2f * Time.deltaTime);
-		float num = this.rotatorAngle % 360f;
 		Vector3 localEulerAngles = this.cameraHolder.localEulerAngles;
-		localEulerAngles.y = num;
+		localEulerAngles.y = this.rotatorAngle % 360f;
 		this.cameraHolder.localEulerAngles = localEulerAngles;
 		if (Input.GetMouseButtonDown(0))
 		{
@@ -210,20 +209,20 @@ public class Picker : MonoBehaviour
 				string tag = this.hit.transform.tag;
 				if (tag == "carPicker")
 				{
-					int num4 = ((PickerBox)this.hit.transform.GetComponent(typeof(PickerBox))).UnLockNumber();
-					int num5 = Global.LoadPlayerLevel();
+					int carID = ((PickerBox)this.hit.transform.GetComponent(typeof(PickerBox))).UnLockNumber();
+					int playerLevel = Global.LoadPlayerLevel();
 					// Cars that need a higher level are not selected; the required level is shown
 					// instead.
-					if (this.carLevelRequirements[num4] - 232 <= num5)
+					if (this.carLevelRequirements[carID] - 232 <= playerLevel)
 					{
 						this.isLevelInfoText = false;
-						Global.SaveCarID(num4);
+						Global.SaveCarID(carID);
 						this.isLoadingText = true;
 						Application.LoadLevel(0);
 					}
 					else
 					{
-						this.levelInfoText = "Player level requirement: " + (this.carLevelRequirements[num4] - 232);
+						this.levelInfoText = "Player level requirement: " + (this.carLevelRequirements[carID] - 232);
 						this.isLevelInfoText = true;
 					}
 				}
@@ -249,7 +248,7 @@ public class Picker : MonoBehaviour
 			// With one item or none, the angle stays put, which also avoids dividing by zero.
 			if (this.objects > 1)
 			{
-				this.anglePos -= 360f / (float)this.objects;
+				this.anglePos -= 360f / this.objects;
 			}
 			this.isLevelInfoText = false;
 		}
@@ -257,7 +256,7 @@ public class Picker : MonoBehaviour
 		{
 			if (this.objects > 1)
 			{
-				this.anglePos += 360f / (float)this.objects;
+				this.anglePos += 360f / this.objects;
 			}
 			this.isLevelInfoText = false;
 		}
@@ -265,7 +264,7 @@ public class Picker : MonoBehaviour
 		{
 			this.isLevelInfoText = false;
 			this.isLoadingText = true;
-			base.StartCoroutine(this.LoadLevel(0));
+			StartCoroutine(this.LoadLevel(0));
 		}
 		if (this.isLoadingText)
 		{
