@@ -46,20 +46,20 @@ public class MoreStats : MonoBehaviour
 		// Must run before CheckPoints, which reads the cap through GetUnlockedmaxPlayerLevel;
 		// Secure1 becomes -502 and Secure2 254.
 		LockMaxPlayerLevel(10);
-		float num = 0.08697767f;
+		float textScale = 0.08697767f;
 		float orthographicSize = Camera.main.orthographicSize;
 		// Half the visible width in world units, from the orthographic half height and the aspect
 		// ratio.
-		float num2 = Camera.main.orthographicSize * (float)Screen.width / (float)Screen.height;
+		float halfWidth = Camera.main.orthographicSize * Screen.width / Screen.height;
 		// Spacing between stacked text rows: 80 times the scale plus the margin, about 8.96 units.
-		float num3 = 80f * num + this.margin;
-		this.statsTitle.position = new Vector3(0f - num2 + this.margin, orthographicSize - this.margin, 0f);
-		this.exitButtonGroup.position = new Vector3(num2 - this.margin - 19f, orthographicSize - this.margin - 9.5f, 0f);
-		this.currentLevelText.transform.position = new Vector3(0f - num2 + this.margin, orthographicSize / 2f, 0f);
-		this.costNextLevelText.transform.position = new Vector3(0f - num2 + this.margin, orthographicSize / 2f - num3, 0f);
-		this.globalPointsText.transform.position = new Vector3(0f - num2 + this.margin, orthographicSize / 2f - 2f * num3, 0f);
-		this.helpText.transform.position = new Vector3(0f - num2 + this.margin, 0f - orthographicSize + this.margin, 0f);
-		this.buyLevelGroup.position = new Vector3(0f, orthographicSize / 2f - 3f * num3 - 0.5f * this.buyLevelPlane.localScale.y - this.margin, 0f);
+		float rowSpacing = 80f * textScale + this.margin;
+		this.statsTitle.position = new Vector3(-halfWidth + this.margin, orthographicSize - this.margin, 0f);
+		this.exitButtonGroup.position = new Vector3(halfWidth - this.margin - 19f, orthographicSize - this.margin - 9.5f, 0f);
+		this.currentLevelText.transform.position = new Vector3(-halfWidth + this.margin, orthographicSize / 2f, 0f);
+		this.costNextLevelText.transform.position = new Vector3(-halfWidth + this.margin, orthographicSize / 2f - rowSpacing, 0f);
+		this.globalPointsText.transform.position = new Vector3(-halfWidth + this.margin, orthographicSize / 2f - 2f * rowSpacing, 0f);
+		this.helpText.transform.position = new Vector3(-halfWidth + this.margin, -orthographicSize + this.margin, 0f);
+		this.buyLevelGroup.position = new Vector3(0f, orthographicSize / 2f - 3f * rowSpacing - 0.5f * this.buyLevelPlane.localScale.y - this.margin, 0f);
 		this.loadingText.position = new Vector3(0f, orthographicSize - this.margin, 0f);
 		this.playerLevel = Global.LoadPlayerLevel();
 		this.globalPoints = Global.LoadGlobalPoints();
@@ -89,7 +89,7 @@ public class MoreStats : MonoBehaviour
 					if (tag == "exitButton")
 					{
 						this.loadingText.gameObject.SetActive(true);
-						base.StartCoroutine(this.LoadLevel(0));
+						StartCoroutine(this.LoadLevel(0));
 					}
 				}
 				else
