@@ -43,51 +43,50 @@ public class Hermite : MonoBehaviour
         links = new Transform[numberOfLinks];
         for (int i = 0; i < numberOfLinks; ++i)
         {
-            GameObject tmp = null;
-            tmp = (GameObject) GameObject.Instantiate(link, linkHolder.position, Quaternion.identity);
-            tmp.transform.parent = linkHolder;
-            links[i] = tmp.transform;
+            GameObject newLink = (GameObject) Instantiate(link, linkHolder.position, Quaternion.identity);
+            newLink.transform.parent = linkHolder;
+            links[i] = newLink.transform;
         }
-        sector = new int[((System.Array)links).Length];
-        startOffset = new float[((System.Array)links).Length];
-        currOffset = new float[((System.Array)links).Length];
+        sector = new int[links.Length];
+        startOffset = new float[links.Length];
+        currOffset = new float[links.Length];
     }
 
     public new virtual void Update()
     {
         // When grounded, the contact point becomes a track control point and the wheel sits one
         // radius above it. Otherwise both hang at full suspension travel.
-        if (wCollider1.isGrounded && Physics.Raycast(((Component)wCollider1).transform.position, - ((Component)wCollider1).transform.up, out hit1,  wCollider1.radius + wCollider1.suspensionDistance)) {
+        if (wCollider1.isGrounded && Physics.Raycast(wCollider1.transform.position, - wCollider1.transform.up, out hit1,  wCollider1.radius + wCollider1.suspensionDistance)) {
                 t1.position = hit1.point;
-                wheel1.position = hit1.point + wCollider1.radius * ((Component)wCollider1).transform.up;
+                wheel1.position = hit1.point + wCollider1.radius * wCollider1.transform.up;
             }
         else {
-                t1.position = ((Component)wCollider1).transform.position - (((Component)wCollider1).transform.up * (wCollider1.suspensionDistance + wCollider1.radius));
-                wheel1.position = ((Component)wCollider1).transform.position - (wCollider1.suspensionDistance * ((Component)wCollider1).transform.up);
+                t1.position = wCollider1.transform.position - (wCollider1.transform.up * (wCollider1.suspensionDistance + wCollider1.radius));
+                wheel1.position = wCollider1.transform.position - (wCollider1.suspensionDistance * wCollider1.transform.up);
             }
-        if (wCollider2.isGrounded && Physics.Raycast(((Component)wCollider2).transform.position, - ((Component)wCollider2).transform.up, out hit2,  wCollider2.radius + wCollider2.suspensionDistance)) {
+        if (wCollider2.isGrounded && Physics.Raycast(wCollider2.transform.position, - wCollider2.transform.up, out hit2,  wCollider2.radius + wCollider2.suspensionDistance)) {
                 t2.position = hit2.point;
-                wheel2.position = hit2.point + wCollider2.radius * ((Component)wCollider2).transform.up;
+                wheel2.position = hit2.point + wCollider2.radius * wCollider2.transform.up;
             }
         else {
-                t2.position = ((Component)wCollider2).transform.position - (((Component)wCollider2).transform.up * (wCollider2.suspensionDistance + wCollider2.radius));
-                wheel2.position = ((Component)wCollider2).transform.position - (wCollider2.suspensionDistance * ((Component)wCollider2).transform.up);
+                t2.position = wCollider2.transform.position - (wCollider2.transform.up * (wCollider2.suspensionDistance + wCollider2.radius));
+                wheel2.position = wCollider2.transform.position - (wCollider2.suspensionDistance * wCollider2.transform.up);
             }
-        if (wCollider3.isGrounded && Physics.Raycast(((Component)wCollider3).transform.position, - ((Component)wCollider3).transform.up, out hit3,  wCollider3.radius + wCollider3.suspensionDistance)) {
+        if (wCollider3.isGrounded && Physics.Raycast(wCollider3.transform.position, - wCollider3.transform.up, out hit3,  wCollider3.radius + wCollider3.suspensionDistance)) {
                 t3.position = hit3.point;
-                wheel3.position = hit3.point + (wCollider3.radius * ((Component)wCollider3).transform.up);
+                wheel3.position = hit3.point + (wCollider3.radius * wCollider3.transform.up);
             }
         else {
-                t3.position = ((Component)wCollider3).transform.position - (((Component)wCollider3).transform.up * (wCollider3.suspensionDistance + wCollider3.radius));
-                wheel3.position = ((Component)wCollider3).transform.position - (wCollider3.suspensionDistance * ((Component)wCollider3).transform.up);
+                t3.position = wCollider3.transform.position - (wCollider3.transform.up * (wCollider3.suspensionDistance + wCollider3.radius));
+                wheel3.position = wCollider3.transform.position - (wCollider3.suspensionDistance * wCollider3.transform.up);
             }
-        if (wCollider4.isGrounded && Physics.Raycast(((Component)wCollider4).transform.position, - ((Component)wCollider4).transform.up, out hit4,  wCollider4.radius + wCollider4.suspensionDistance)) {
+        if (wCollider4.isGrounded && Physics.Raycast(wCollider4.transform.position, - wCollider4.transform.up, out hit4,  wCollider4.radius + wCollider4.suspensionDistance)) {
                 t4.position = hit4.point;
-                wheel4.position = hit4.point + wCollider4.radius * ((Component)wCollider4).transform.up;
+                wheel4.position = hit4.point + wCollider4.radius * wCollider4.transform.up;
             }
         else {
-                t4.position = ((Component)wCollider4).transform.position - (((Component)wCollider4).transform.up * (wCollider4.suspensionDistance + wCollider4.radius));
-                wheel4.position = ((Component)wCollider4).transform.position - (wCollider4.suspensionDistance * ((Component)wCollider4).transform.up);
+                t4.position = wCollider4.transform.position - (wCollider4.transform.up * (wCollider4.suspensionDistance + wCollider4.radius));
+                wheel4.position = wCollider4.transform.position - (wCollider4.suspensionDistance * wCollider4.transform.up);
             }
         // The weights are copied every frame so Inspector edits take effect while playing.
         splines[0].s = sWeight[0];
@@ -103,25 +102,22 @@ public class Hermite : MonoBehaviour
         splines[5].s = sWeight[5];
         splines[5].t = tWeight[5];
         totalLength = 0;
-        int pI = 0;
-        for (; pI < ((System.Array)splines).Length; pI++) {
-            totalLength += GetSplineLenght((Spline) splines[pI]);
+        for (int pI = 0; pI < splines.Length; pI++) {
+            totalLength += GetSplineLenght(splines[pI]);
         }
-        pI = 0;
-        for (; pI < ((System.Array)splines).Length; pI++) {
+        for (int pI = 0; pI < splines.Length; pI++) {
             // scale is written here but not read within this file.
             splines[pI].scale = 1/splines[pI].length;
         }
         // Links are evenly spaced by arc length. For example, a total length of 6 with 30 links
         // gives 0.2 between links.
-        dist = totalLength/((System.Array)links).Length;
+        dist = totalLength/links.Length;
         // The offset accumulates against speed, and its sign sets the direction the track runs.
         vOffset += (-theVSensorScript.currentSpeed)*Time.deltaTime;
         // The C# % operator keeps the sign of the left operand, so negative offsets are wrapped
         // into range below.
         vOffset %= totalLength;
-        pI = 0;
-        for (; pI < ((System.Array)links).Length; pI++) {
+        for (int pI = 0; pI < links.Length; pI++) {
             startOffset[pI] = pI*dist;
             currOffset[pI] = startOffset[pI] + vOffset;
             currOffset[pI] = currOffset[pI]%totalLength;
@@ -165,9 +161,9 @@ public class Hermite : MonoBehaviour
             float oldl = 0;
             // Each of the 10 pieces covers 0.1 of the curve parameter. t is interpolated linearly
             // inside the piece where the offset falls.
-            float sLength = 1f/(((System.Array)section).Length + 1);
+            float sLength = 1f/(section.Length + 1);
             float tOld = 0;
-            for (int i = 0; i < ((System.Array)splines[sector[pI]].sectionLength).Length; i++) {
+            for (int i = 0; i < splines[sector[pI]].sectionLength.Length; i++) {
                 l = l + splines[sector[pI]].sectionLength[i];
                 if (currOffset[pI] < l) {
                     t = tOld + ((sLength/(l - oldl))*(currOffset[pI] - oldl));
@@ -186,19 +182,18 @@ public class Hermite : MonoBehaviour
             h4 = Mathf.Pow(t, 3) - Mathf.Pow(t, 2);
             links[pI].position = (h1*splines[sector[pI]].start.position) + (h2*splines[sector[pI]].target.position) + (h3*splines[sector[pI]].start.forward*splines[sector[pI]].s) + (h4*splines[sector[pI]].target.forward*splines[sector[pI]].t);
         }
-        pI = 0;
-        for (; pI < ((System.Array)links).Length; pI++) {
+        for (int pI = 0; pI < links.Length; pI++) {
             // Each link faces along the chord between its neighbours, and the loop wraps at both
             // ends. This needs at least two links.
-            if (pI > 0 && pI < (((System.Array)links).Length - 1)) {
+            if (pI > 0 && pI < (links.Length - 1)) {
                 links[pI].rotation = Quaternion.LookRotation(links[pI + 1].position - links[pI - 1].position,  vectorUp.position - links[pI].position);
             }
             else {
                 if (pI == 0) {
-                    links[pI].rotation = Quaternion.LookRotation(links[pI + 1].position - links[((System.Array)links).Length - 1].position,  vectorUp.position - links[pI].position);
+                    links[pI].rotation = Quaternion.LookRotation(links[pI + 1].position - links[links.Length - 1].position,  vectorUp.position - links[pI].position);
                 }
                 else {
-                    if (pI == (((System.Array)links).Length - 1)) {
+                    if (pI == (links.Length - 1)) {
                         links[pI].rotation = Quaternion.LookRotation(links[0].position - links[pI - 1].position,  vectorUp.position - links[pI].position);
                     }
                 }
@@ -216,16 +211,14 @@ public class Hermite : MonoBehaviour
         float temp = 0;
         sectionPoints[0] = spline.start.position;
         sectionPoints[10] = spline.target.position;
-        int i = 0;
-        for (; i < ((System.Array)section).Length; i++) {
+        for (int i = 0; i < section.Length; i++) {
             h1 = (2 * Mathf.Pow(section[i], 3)) - (3 * Mathf.Pow(section[i], 2)) + 1;
             h2 = (-2 * Mathf.Pow(section[i], 3)) + (3 * Mathf.Pow(section[i], 2));
             h3 = Mathf.Pow(section[i], 3) - (2 * Mathf.Pow(section[i], 2)) + section[i];
             h4 = Mathf.Pow(section[i], 3) - Mathf.Pow(section[i], 2);
             sectionPoints[i + 1] = (h1 * spline.start.position) + (h2 * spline.target.position) + (h3 * spline.start.forward * spline.s) + (h4 * spline.target.forward * spline.t);
         }
-        i = 0;
-        for (; i < ((System.Array)sectionPoints).Length - 1; i++) {
+        for (int i = 0; i < sectionPoints.Length - 1; i++) {
             temp = Vector3.Distance(sectionPoints[i], sectionPoints[i + 1]);
             totalLength = totalLength + temp;
             spline.sectionLength[i] = temp;
