@@ -19,28 +19,25 @@ public class Error : MonoBehaviour
             int i = PlayerPrefs.GetInt(Keys.key_error);
             // The stored index is bounds-checked, so a missing or out-of-range entry in errorArray
             // shows "Unknown Error" instead of throwing.
-            if (i < ((System.Array)errorArray).Length && i >= 0) errorText.text = errorArray[i];
+            if (i < errorArray.Length && i >= 0) errorText.text = errorArray[i];
             else errorText.text = "Unknown Error";
         }
     }
 
     public new virtual void Update()
     {
-        #pragma warning disable 168
-        Error self_ = this;
-        #pragma warning restore 168
         if (Input.GetMouseButtonDown(0))
         {
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hit))
             {
-                string tag = ((Component)(this.hit.transform)).tag;
-                if (tag == "exitButton") StartCoroutine(self_.Quit());
+                string tag = this.hit.transform.tag;
+                if (tag == "exitButton") StartCoroutine(Quit());
             }
         }
         // Holding Escape starts only one coroutine per press, but a click and Escape in the same
         // frame start two quits.
-        if (Input.GetKeyDown(KeyCode.Escape)) StartCoroutine(self_.Quit());
+        if (Input.GetKeyDown(KeyCode.Escape)) StartCoroutine(Quit());
     }
 
     private IEnumerator Quit()

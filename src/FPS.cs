@@ -19,10 +19,10 @@ public class FPS : MonoBehaviour
     {
         // With no GUIText attached, the component disables itself so Update never touches a null
         // guiText.
-        if (!((UnityEngine.Object)(((Component)this).guiText)))
+        if (!guiText)
         {
             print("FramesPerSecond needs a GUIText component!");
-            ((Behaviour)(this)).enabled = false;
+            enabled = false;
             return;
         }
         else timeleft = updateInterval;
@@ -39,7 +39,7 @@ public class FPS : MonoBehaviour
         // on zero.
         if (!(timeleft > 0))
         {
-            ((Component)(this)).guiText.text = RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+            guiText.text = (accum / frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0;
             frames = 0;

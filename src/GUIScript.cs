@@ -26,7 +26,6 @@ public class GUIScript : MonoBehaviour
 
     public new virtual void Start()
     {
-        GUIScript self_ = this;
         screenW = Screen.width;
         screenH = Screen.height;
         // The pose captured here is what Reset restores. It must be taken before the car moves.
@@ -34,22 +33,22 @@ public class GUIScript : MonoBehaviour
         resetRot = carObj.rotation;
         rectArray = new Rect[numberOfButtons];
         // For example, on a 1280x720 screen the bar is 72 px tall and each button is 256 px wide.
-        actionbarHeight = (float) Screen.height * actionbarHeightPercent / 100F;
+        actionbarHeight = Screen.height * actionbarHeightPercent / 100F;
         // This is integer division, so leftover pixels stay empty at the right edge.
         actionbarWidth = Screen.width / numberOfButtons;
         int width = 0;
-        float yPos = (float) Screen.height - actionbarHeight;
+        float yPos = Screen.height - actionbarHeight;
         for (int i = 0; i < numberOfButtons; ++i)
         {
-            rectArray[i] = new Rect((float) width, yPos, actionbarWidth, actionbarHeight);
+            rectArray[i] = new Rect(width, yPos, actionbarWidth, actionbarHeight);
             // Truncating to int keeps each button's x position on a whole pixel.
             width = (int) (width + actionbarWidth);
         }
-        guiSkin.font = self_.GetFont();
-        theCarBehaviourScript = (CarBehaviour) ((Component)(carObj)).GetComponent(typeof(CarBehaviour));
+        guiSkin.font = GetFont();
+        theCarBehaviourScript = (CarBehaviour) carObj.GetComponent(typeof(CarBehaviour));
         player.position = playerSpawn.transform.position;
         // The label is built from cameraIndex so it matches the view shown at start.
-        buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+        buttonString[1] = "View " + (cameraIndex + 1).ToString() + "/4";
     }
 
     public new virtual void Update()
@@ -78,7 +77,7 @@ public class GUIScript : MonoBehaviour
             {
                 carObj.position = resetPos;
                 carObj.rotation = resetRot;
-                ((Component)(carObj)).rigidbody.velocity = Vector3.zero;
+                carObj.rigidbody.velocity = Vector3.zero;
             }
             break;
         }
@@ -92,11 +91,11 @@ public class GUIScript : MonoBehaviour
                 if (cameraIndex == 0)
                 {
                     cameraHolder.SetActive(true);
-                    ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = false;
-                    ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = false;
-                    ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = true;
+                    cameraHolder.GetComponent<cameraController>().enabled = false;
+                    cameraHolder.GetComponent<SmoothLookAt>().enabled = false;
+                    cameraHolder.GetComponent<SmoothFollow>().enabled = true;
                     cameraIndex = 1;
-                    buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                    buttonString[1] = "View " + (cameraIndex + 1).ToString() + "/4";
                 }
                 else
                 {
@@ -108,40 +107,40 @@ public class GUIScript : MonoBehaviour
                         // un-parents it again.
                         cameraHolder.transform.parent = carObj;
                         cameraHolder.transform.rotation = theCarBehaviourScript.carCamPos.rotation;
-                        ((Component)(Camera.main)).transform.rotation = theCarBehaviourScript.carCamPos.rotation;
-                        ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = false;
-                        ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = false;
-                        ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = false;
+                        Camera.main.transform.rotation = theCarBehaviourScript.carCamPos.rotation;
+                        cameraHolder.GetComponent<cameraController>().enabled = false;
+                        cameraHolder.GetComponent<SmoothFollow>().enabled = false;
+                        cameraHolder.GetComponent<SmoothLookAt>().enabled = false;
                         // Throttle audio is lowered in this view and restored to 1 in the next
                         // one.
                         theCarBehaviourScript.currentAudioVolume_Throttle = 0.2F;
                         cameraIndex = 2;
-                        buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                        buttonString[1] = "View " + (cameraIndex + 1).ToString() + "/4";
                     }
                     else
                     {
                         if (cameraIndex == 2)
                         {
                             cameraHolder.SetActive(true);
-                            cameraHolder.transform.parent = (Transform) null;
+                            cameraHolder.transform.parent = null;
                             cameraHolder.transform.position = playerCam.position;
-                            ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = false;
-                            ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = false;
-                            ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = true;
+                            cameraHolder.GetComponent<cameraController>().enabled = false;
+                            cameraHolder.GetComponent<SmoothFollow>().enabled = false;
+                            cameraHolder.GetComponent<SmoothLookAt>().enabled = true;
                             theCarBehaviourScript.currentAudioVolume_Throttle = 1F;
                             cameraIndex = 3;
-                            buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                            buttonString[1] = "View " + (cameraIndex + 1).ToString() + "/4";
                         }
                         else
                         {
                             if (cameraIndex == 3)
                             {
                                 cameraHolder.SetActive(true);
-                                ((Behaviour)(cameraHolder.GetComponent<SmoothLookAt>())).enabled = false;
-                                ((Behaviour)(cameraHolder.GetComponent<SmoothFollow>())).enabled = false;
-                                ((Behaviour)(cameraHolder.GetComponent<cameraController>())).enabled = true;
+                                cameraHolder.GetComponent<SmoothLookAt>().enabled = false;
+                                cameraHolder.GetComponent<SmoothFollow>().enabled = false;
+                                cameraHolder.GetComponent<cameraController>().enabled = true;
                                 cameraIndex = 0;
-                                buttonString[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition("View ", (cameraIndex + 1).ToString()), "/4");
+                                buttonString[1] = "View " + (cameraIndex + 1).ToString() + "/4";
                             }
                         }
                     }
@@ -159,7 +158,7 @@ public class GUIScript : MonoBehaviour
                 // and car input and audio are muted.
                 cameraHolder.SetActive(false);
                 theCarBehaviourScript.useControlling = false;
-                ((Behaviour)(((Component)(carObj)).GetComponent<AudioSource>())).enabled = false;
+                carObj.GetComponent<AudioSource>().enabled = false;
                 buttonString[2] = "Drive";
             }
             else
@@ -171,7 +170,7 @@ public class GUIScript : MonoBehaviour
                 firstPersonControls.SetActive(false);
                 cameraHolder.SetActive(true);
                 theCarBehaviourScript.useControlling = true;
-                ((Behaviour)(((Component)(carObj)).GetComponent<AudioSource>())).enabled = true;
+                carObj.GetComponent<AudioSource>().enabled = true;
                 buttonString[2] = "Walk";
             }
             break;
@@ -182,7 +181,7 @@ public class GUIScript : MonoBehaviour
         }
         case 4:
         {
-            ((Gamemanager)((Component)(((Component)(this)).transform)).GetComponent(typeof(Gamemanager))).CheckGameOver();
+            ((Gamemanager)transform.GetComponent(typeof(Gamemanager))).CheckGameOver();
             break;
         }
         default:

@@ -34,13 +34,10 @@ public class Gamemanager : MonoBehaviour
     /// </summary>
     public virtual void CheckGameOver()
     {
-        #pragma warning disable 168
-        Gamemanager self_ = this;
-        #pragma warning restore 168
-        if (((UnityEngine.Object)(theCheckpointScript)) == ((UnityEngine.Object)(null))) StartCoroutine(self_.LoadLevel(0));
+        if (theCheckpointScript == null) StartCoroutine(LoadLevel(0));
         else
         {
-            if (theCheckpointScript.escape || theCheckpointScript.theHudScript.gameOver) StartCoroutine(self_.LoadLevel(0));
+            if (theCheckpointScript.escape || theCheckpointScript.theHudScript.gameOver) StartCoroutine(LoadLevel(0));
             // The flag is set after the check, so the first press never exits unless the game is
             // already over.
             theCheckpointScript.escape = true;
