@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-
-#pragma warning disable 219,414
 
 /// <summary>
 /// Shows the message for the error index stored in PlayerPrefs, and quits on a click on the exit
@@ -12,7 +9,7 @@ using UnityEngine;
 [Serializable]
 public class Error : MonoBehaviour
 {
-    public new virtual void Start()
+    public virtual void Start()
     {
         if (PlayerPrefs.HasKey(Keys.key_error))
         {
@@ -24,7 +21,7 @@ public class Error : MonoBehaviour
         }
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         if (Input.GetMouseButtonDown(0))
         {
@@ -48,7 +45,7 @@ public class Error : MonoBehaviour
         Application.Quit();
     }
 
-    public new virtual void Main()
+    public virtual void Main()
     {
     }
 

@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-
-#pragma warning disable 219,414
 
 /// <summary>
 /// Shows the average frame rate over each updateInterval, scaled by timeScale.
@@ -15,7 +12,7 @@ public class FPS : MonoBehaviour
         updateInterval = 0.5F;
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         // With no GUIText attached, the component disables itself so Update never touches a null
         // guiText.
@@ -28,7 +25,7 @@ public class FPS : MonoBehaviour
         else timeleft = updateInterval;
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         timeleft -= Time.deltaTime;
         // Per-frame rates are summed so the readout is a mean. For example, 30 frames at 60 fps
@@ -46,7 +43,7 @@ public class FPS : MonoBehaviour
         }
     }
 
-    public new virtual void Main()
+    public virtual void Main()
     {
     }
 

@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-
-#pragma warning disable 219,414
 
 /// <summary>
 /// Bottom action bar with five equal-width buttons. Its button indices are fixed by the switch in
@@ -24,7 +21,7 @@ public class GUIScript : MonoBehaviour
         textHeight = 30;
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         screenW = Screen.width;
         screenH = Screen.height;
@@ -51,11 +48,11 @@ public class GUIScript : MonoBehaviour
         buttonString[1] = "View " + (cameraIndex + 1).ToString() + "/4";
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
     }
 
-    public new virtual void OnGUI()
+    public virtual void OnGUI()
     {
         GUI.skin = guiSkin;
         for (int i = 0; i < numberOfButtons; ++i) if (GUI.Button(rectArray[i], buttonString[i])) {
@@ -67,7 +64,7 @@ public class GUIScript : MonoBehaviour
     /// The index matches the position in buttonString. Reset, View and the first Walk press are
     /// ignored while walking.
     /// </summary>
-    public new virtual void proceed(int i)
+    public virtual void proceed(int i)
     {
         switch (i)
         {
@@ -211,7 +208,7 @@ public class GUIScript : MonoBehaviour
         else return fontArray[0];
     }
 
-    public new virtual void Main()
+    public virtual void Main()
     {
     }
 

@@ -2,16 +2,14 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-#pragma warning disable 219,414
-
 [Serializable]
 public class Gamemanager : MonoBehaviour
 {
-    public new virtual void Start()
+    public virtual void Start()
     {
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape)) CheckGameOver();
     }
@@ -44,7 +42,7 @@ public class Gamemanager : MonoBehaviour
         }
     }
 
-    public new virtual void Main()
+    public virtual void Main()
     {
     }
 

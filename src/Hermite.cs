@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-
-#pragma warning disable 219,414
 
 /// <summary>
 /// Moves track links around a closed loop of six Hermite curves through t1..t6, driven by vehicle
@@ -19,7 +16,7 @@ public class Hermite : MonoBehaviour
         numberOfLinks = 30;
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         // Nine interior samples split each curve into ten pieces. This matches sectionPoints (11)
         // and Spline.sectionLength (10).
@@ -52,7 +49,7 @@ public class Hermite : MonoBehaviour
         currOffset = new float[links.Length];
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         // When grounded, the contact point becomes a track control point and the wheel sits one
         // radius above it. Otherwise both hang at full suspension travel.
@@ -227,7 +224,7 @@ public class Hermite : MonoBehaviour
         return totalLength;
     }
 
-    public new virtual void Main()
+    public virtual void Main()
     {
     }
 
