@@ -27,36 +27,36 @@ public class InitLevel : MonoBehaviour
 			// instantiate prefab
 			newCar=((GameObject)Instantiate(carPrefabArray[carID], carSpawn.position, carSpawn.rotation));
 			// cameraObject
-			((CarBehaviour)((Component)newCar.transform).GetComponent(typeof(CarBehaviour))).cameraObj = cameraHolder.Find("Main Camera");
+			((CarBehaviour)newCar.transform.GetComponent(typeof(CarBehaviour))).cameraObj = cameraHolder.Find("Main Camera");
 			// GUI Script
-			((CarBehaviour)((Component)newCar.transform).GetComponent(typeof(CarBehaviour))).theGUIScript = (GUIScript)((Component)((Component)this).transform).GetComponent(typeof(GUIScript));
+			((CarBehaviour)newCar.transform.GetComponent(typeof(CarBehaviour))).theGUIScript = (GUIScript)transform.GetComponent(typeof(GUIScript));
 			// gameManager
-			((CarBehaviour)((Component)newCar.transform).GetComponent(typeof(CarBehaviour))).theGameManagerScript = (Gamemanager)((Component)((Component)this).transform).GetComponent(typeof(Gamemanager));
+			((CarBehaviour)newCar.transform.GetComponent(typeof(CarBehaviour))).theGameManagerScript = (Gamemanager)transform.GetComponent(typeof(Gamemanager));
 			// attach car to body manager
-			((GUIScript)((Component)((Component)this).transform).GetComponent(typeof(GUIScript))).carObj=newCar.transform;
+			((GUIScript)transform.GetComponent(typeof(GUIScript))).carObj=newCar.transform;
 			// attach to camera controller
-			((cameraController)((Component)cameraHolder).GetComponent(typeof(cameraController))).carObject = newCar.transform;
+			((cameraController)cameraHolder.GetComponent(typeof(cameraController))).carObject = newCar.transform;
 			// attach to smooth Follow
-			((SmoothFollow)((Component)cameraHolder).GetComponent(typeof(SmoothFollow))).target = newCar.transform;
+			((SmoothFollow)cameraHolder.GetComponent(typeof(SmoothFollow))).target = newCar.transform;
 			// attach to SmoothLookAt
-			((SmoothLookAt)((Component)cameraHolder).GetComponent(typeof(SmoothLookAt))).target = newCar.transform;
+			((SmoothLookAt)cameraHolder.GetComponent(typeof(SmoothLookAt))).target = newCar.transform;
 			// transparency targets for map 2
 			if(mapID==2 && carID==2)
 			{
-				((CheckTransparency)((Component)cameraHolder).GetComponent(typeof(CheckTransparency))).carObj1 = newCar.transform.Find("targetTransparentFront");
-				((CheckTransparency)((Component)cameraHolder).GetComponent(typeof(CheckTransparency))).carObj2 = newCar.transform.Find("targetTransparentRear");
+				((CheckTransparency)cameraHolder.GetComponent(typeof(CheckTransparency))).carObj1 = newCar.transform.Find("targetTransparentFront");
+				((CheckTransparency)cameraHolder.GetComponent(typeof(CheckTransparency))).carObj2 = newCar.transform.Find("targetTransparentRear");
 			}
 			else if (mapID==2)
 			{
-				((CheckTransparency)((Component)cameraHolder).GetComponent(typeof(CheckTransparency))).carObj1 = newCar.transform;
-				((CheckTransparency)((Component)cameraHolder).GetComponent(typeof(CheckTransparency))).carObj2 = newCar.transform;
+				((CheckTransparency)cameraHolder.GetComponent(typeof(CheckTransparency))).carObj1 = newCar.transform;
+				((CheckTransparency)cameraHolder.GetComponent(typeof(CheckTransparency))).carObj2 = newCar.transform;
 			}
 		}
 		
 		// check for checkpointsystem
 		if (Global.LoadGameMode()==2)
 		{
-			((Gamemanager)((Component)((Component)this).transform).GetComponent(typeof(Gamemanager))).useParticles=false;
+			((Gamemanager)transform.GetComponent(typeof(Gamemanager))).useParticles=false;
 			// The HUD is instantiated far below the scene so its own camera view is kept apart
 			// from the level.
 			GameObject theHud = 	(GameObject)Instantiate(hudPrefab,new Vector3(0,-100f,0),Quaternion.identity);
@@ -64,19 +64,19 @@ public class InitLevel : MonoBehaviour
 			// The checkpoint ID must be a valid index into checkpoints.
 			GameObject theCPSpawn = (GameObject)Instantiate(checkpoints[Global.LoadCheckpointID()],Vector3.zero,Quaternion.identity);
 			// from hud
-			((Hud)((Component)theHud.transform).GetComponent(typeof(Hud))).theInitLevelScript=this;
-			((Hud)((Component)theHud.transform).GetComponent(typeof(Hud))).theCheckpointScript=(CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint));
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).theHudScript=(Hud)((Component)theHud.transform).GetComponent(typeof(Hud));
+			((Hud)theHud.transform.GetComponent(typeof(Hud))).theInitLevelScript=this;
+			((Hud)theHud.transform.GetComponent(typeof(Hud))).theCheckpointScript=(CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint));
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).theHudScript=(Hud)theHud.transform.GetComponent(typeof(Hud));
 			// from checkpoint
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).theCPSpawnScript=(CPSpawns)((Component)theCPSpawn.transform).GetComponent(typeof(CPSpawns));
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).theCPSpawnScript=(CPSpawns)theCPSpawn.transform.GetComponent(typeof(CPSpawns));
 			// from game
-			((Gamemanager)((Component)((Component)this).transform).GetComponent(typeof(Gamemanager))).theCheckpointScript=(CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint));
+			((Gamemanager)transform.GetComponent(typeof(Gamemanager))).theCheckpointScript=(CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint));
 			// checkpoint sys
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).timeStart=Global.LoadTimeStart();
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).timePlus=Global.LoadTimePlus();
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).actionPointsPlus=Global.LoadActionPointsPlus();
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).maxLocalPoints=Global.LoadMaxLocalPoints();
-			((CheckPoint)((Component)theCheckpoint.transform).GetComponent(typeof(CheckPoint))).pointPlus=Global.LoadPointsPlus();
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).timeStart=Global.LoadTimeStart();
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).timePlus=Global.LoadTimePlus();
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).actionPointsPlus=Global.LoadActionPointsPlus();
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).maxLocalPoints=Global.LoadMaxLocalPoints();
+			((CheckPoint)theCheckpoint.transform.GetComponent(typeof(CheckPoint))).pointPlus=Global.LoadPointsPlus();
 		}
 		
 	}
