@@ -72,7 +72,7 @@ public class Hud : MonoBehaviour
 		// Bar length is a quarter of the visible HUD width: 2 * orthographicSize * aspect * 0.25.
 		// With orthographicSize 10 on a 1600x900 screen, that is 2 * 10 * 1.778 * 0.25, about 8.9
 		// units.
-		maxBarLength=2f*barLength*cameraHud.orthographicSize*((float)screenW)/((float)screenH);
+		maxBarLength=2f*barLength*cameraHud.orthographicSize*screenW/screenH;
 	}
 	
 	public void Start()
@@ -80,7 +80,7 @@ public class Hud : MonoBehaviour
 		// Screenoffset for Plane
 		offsetY=cameraHud.orthographicSize-cameraPlane.localScale[1]-margin;
 		// factor for aspect ratio
-		offsetX=cameraHud.orthographicSize*((float)screenW)/((float)screenH)-cameraPlane.localScale[0]-margin;
+		offsetX=cameraHud.orthographicSize*screenW/screenH-cameraPlane.localScale[0]-margin;
 		// Puts the minimap plane in the top-right corner, inset by its own scale and the margin,
 		// so the plane's localScale must be set before Start runs.
 		cameraPlane.localPosition=new Vector3(offsetX,offsetY,0f);
@@ -110,25 +110,25 @@ public class Hud : MonoBehaviour
 		SetScale(bar_point,1,unit);
 		// Left edge of the visible HUD area plus the margin. The same x is used for every
 		// left-aligned element below.
-		SetPosition(bar_point,0,-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin);
+		SetPosition(bar_point,0,-cameraHud.orthographicSize*screenW/screenH+margin);
 		SetPosition(bar_point,1,cameraHud.orthographicSize-bar_point.localScale[1]-margin);
 		SetScale(bar_point,0,maxBarLength);
-		SetPosition(bar_action,0,-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin);
+		SetPosition(bar_action,0,-cameraHud.orthographicSize*screenW/screenH+margin);
 		// The action bar sits below the point bar, so bar_point must already have its final height
 		// from the SetScale calls above.
 		SetPosition(bar_action,1,cameraHud.orthographicSize-bar_point.localScale[1]-bar_action.localScale[1]-(1.5f*margin));
 		SetScale(bar_action,0,maxBarLength);
 		// The black covers start at the right end of each bar, so a growing cover length hides
 		// more of the bar from the right.
-		SetPosition(bar_black_point,0,-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin+maxBarLength);
+		SetPosition(bar_black_point,0,-cameraHud.orthographicSize*screenW/screenH+margin+maxBarLength);
 		SetPosition(bar_black_point,1,cameraHud.orthographicSize-margin);
 		SetScale(bar_black_point,0,maxBarLength);
-		SetPosition(bar_black_action,0,-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin+maxBarLength);
+		SetPosition(bar_black_action,0,-cameraHud.orthographicSize*screenW/screenH+margin+maxBarLength);
 		SetPosition(bar_black_action,1,cameraHud.orthographicSize-1.5f*margin-bar_black_point.localScale[1]);
 		// Points
-		bar_point_text.transform.localPosition=new Vector3(-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin,cameraHud.orthographicSize-bar_point.localScale[1]-margin,0);
+		bar_point_text.transform.localPosition=new Vector3(-cameraHud.orthographicSize*screenW/screenH+margin,cameraHud.orthographicSize-bar_point.localScale[1]-margin,0);
 		// Actions
-		bar_action_text.transform.localPosition=new Vector3(-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin,cameraHud.orthographicSize-bar_point.localScale[1]-bar_action.localScale[1]-(1.5f*margin),0);
+		bar_action_text.transform.localPosition=new Vector3(-cameraHud.orthographicSize*screenW/screenH+margin,cameraHud.orthographicSize-bar_point.localScale[1]-bar_action.localScale[1]-(1.5f*margin),0);
 		// MainTexture
 		bar_battery.renderer.material.mainTextureScale=new Vector2(maxBarLength/unit,1);
 		// Tiles the bar texture once per unit of length so it is not stretched across the full
@@ -167,7 +167,7 @@ public class Hud : MonoBehaviour
 		button_battery_collider.localPosition=button_ammo_collider.localPosition=button_tyres_collider.localPosition=button_fire_collider.localPosition=new Vector3(0.5f*button_battery.localScale[0],0.5f*button_battery.localScale[1],0);
 		
 		// set per hand
-		SetActionButtons(new Vector3(-cameraHud.orthographicSize*((float)screenW)/((float)screenH)+margin,cameraHud.orthographicSize-button_battery.localScale[1]-2*unit-2*margin,0),new Vector3(1.5f*button_battery.localScale[0],0,0));
+		SetActionButtons(new Vector3(-cameraHud.orthographicSize*screenW/screenH+margin,cameraHud.orthographicSize-button_battery.localScale[1]-2*unit-2*margin,0),new Vector3(1.5f*button_battery.localScale[0],0,0));
 		
 		// Parks the final text just below the bottom of the HUD view until game over scrolls it
 		// in.
@@ -196,22 +196,22 @@ public class Hud : MonoBehaviour
 			ray=cameraHud.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray,out hit))
 			{
-				var str=hit.transform.tag;
-				if (str=="actionBattPlus")
+				var hitTag=hit.transform.tag;
+				if (hitTag=="actionBattPlus")
 				{
 					// Hidden and deactivated buttons have their colliders off or moved out of
 					// view, so they cannot be hit here.
 					theCheckpointScript.ActionBattery();
 				}
-				else if (str=="actionAmmoPlus")
+				else if (hitTag=="actionAmmoPlus")
 				{
 					theCheckpointScript.ActionAmmo();
 				}
-				else if (str=="actionTyresPlus")
+				else if (hitTag=="actionTyresPlus")
 				{
 					theCheckpointScript.ActionTyres();
 				}
-				else if (str=="fire")
+				else if (hitTag=="fire")
 				{
 					// play particles and sound for cannonball
 					if (((CarBehaviour)this.theInitLevelScript.newCar.transform.GetComponent(typeof(CarBehaviour))).cannonParticles!=null)
@@ -400,7 +400,7 @@ public class Hud : MonoBehaviour
 	
 	public void SetTimeText(int time)
 	{
-		this.time_text.text=(string)time.ToString("0");
+		this.time_text.text=time.ToString("0");
 		// Below 10 seconds the timer turns red as a warning.
 		if (time<10)
 			time_text.color=Color.red;
@@ -410,7 +410,7 @@ public class Hud : MonoBehaviour
 	
 	public void SetCheckpointText(int chp)
 	{
-		this.checkpoint_text.text=(string)chp.ToString("0");
+		this.checkpoint_text.text=chp.ToString("0");
 		checkpoint_text.color=Color.black;
 	}
 	
@@ -435,12 +435,11 @@ public class Hud : MonoBehaviour
 		// id must be within targetPos. type 0 is blue, 1 is yellow and 2 is red. Any other type
 		// keeps the previous colour.
 		targetPos[id].localPosition=new Vector3(offsetX+pos[0]*0.1f,offsetY+pos[2]*0.1f,0f);
-		int targetType = type;
-		if (targetType==0)
+		if (type==0)
 			targetPos[id].renderer.material.color=Color.blue;
-		else if (targetType==1)
+		else if (type==1)
 			targetPos[id].renderer.material.color=Color.yellow;
-		else if (targetType==2)
+		else if (type==2)
 			targetPos[id].renderer.material.color=Color.red;
 	}
 	

@@ -18,7 +18,7 @@ public class LevelButton : MonoBehaviour
 	
 	public void SetText()
 	{
-		numberText.text=(string)GetLevelNumber().ToString("0");
+		numberText.text=GetLevelNumber().ToString("0");
 	}
 	
 	public void SetLevelNumber(int number)

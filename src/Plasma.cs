@@ -21,6 +21,6 @@ public class Plasma : MonoBehaviour
 		// drift.
 		this.offsetX = Time.time * this.scrollSpeedX;
 		this.offsetY = Time.time * this.scrollSpeedY;
-		base.renderer.material.mainTextureOffset = new Vector2(this.offsetX, this.offsetY);
+		renderer.material.mainTextureOffset = new Vector2(this.offsetX, this.offsetY);
 	}
 }
