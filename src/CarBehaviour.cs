@@ -41,7 +41,7 @@ public class CarBehaviour : UnityEngine.MonoBehaviour
 	{
 		// One slot per itemType value; the index order follows the enum declaration, and Awake
 		// reads slots 0 to 3.
-		this.activeItemArray = new int[(((Array)System.Enum.GetValues(typeof(itemType)))).Length];
+		this.activeItemArray = new int[System.Enum.GetValues(typeof(itemType)).Length];
 		this.LoadItemArrays();
 		// Example: at upgrade level 2, maxSpeedMulti is 0.6 + 0.3 = 0.9 and torqueMulti is 0.7 +
 		// 0.2 = 0.9.
@@ -59,11 +59,11 @@ public class CarBehaviour : UnityEngine.MonoBehaviour
 	
 	private void LoadItemArrays()
 	{
-		for (int i = 0; i < (((Array)System.Enum.GetValues(typeof(itemType)))).Length; i++)
+		for (int i = 0; i < System.Enum.GetValues(typeof(itemType)).Length; i++)
 		{
 			// Each item reads a pair of keys from this vehicle's key row, placed after an offset
 			// of twice the item count.
-			this.activeItemArray[i] = Numbers.GetInt(Keys.keyArray[((int)this.vehicle)][2 * i + 2 * (((Array)System.Enum.GetValues(typeof(itemType)))).Length], Keys.keyArray[((int)this.vehicle)][2 * i + 1 + 2 * (((Array)System.Enum.GetValues(typeof(itemType)))).Length]);
+			this.activeItemArray[i] = Numbers.GetInt(Keys.keyArray[((int)this.vehicle)][2 * i + 2 * System.Enum.GetValues(typeof(itemType)).Length], Keys.keyArray[((int)this.vehicle)][2 * i + 1 + 2 * System.Enum.GetValues(typeof(itemType)).Length]);
 			// Stored levels are limited to between 0 and 31.
 			this.activeItemArray[i] = UnityEngine.Mathf.Clamp(this.activeItemArray[i], 0, 31);
 		}

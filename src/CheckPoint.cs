@@ -386,8 +386,7 @@ private void InitAction (){
 private void Shoot (){
 	// The ray goes 100 units along the car's forward axis. It collects checkpoint hits into the
 	// three-slot targets array.
-	RaycastHit[] hits = null;
-	hits = Physics.RaycastAll(theHudScript.theInitLevelScript.newCar.transform.position,
+	RaycastHit[] hits = Physics.RaycastAll(theHudScript.theInitLevelScript.newCar.transform.position,
 		theHudScript.theInitLevelScript.newCar.transform.forward, 100f);
 	
 	int closestDistance = 0;
@@ -444,9 +443,8 @@ public void SetCheckPoints (int id){
 			if (generatedCp [a] != null) Destroy(generatedCp[a].gameObject);
 		}
 		var checkpointArrayNumber = new int [3];
-		// The integer Random.Range excludes its maximum, so the index is always valid and Floor
-		// has no effect here.
-		checkpointArrayNumber[0] = (int)Mathf.Floor(Random.Range(0, theCPSpawnScript.checkpoints.Length));
+		// The integer Random.Range excludes its maximum, so the index is always valid.
+		checkpointArrayNumber[0] = Random.Range(0, theCPSpawnScript.checkpoints.Length);
 		if (id == -1) {
 			checkpointArrayNumber[1] = (checkpointArrayNumber[0]+1) % theCPSpawnScript.checkpoints.Length;
 			checkpointArrayNumber[2] = (checkpointArrayNumber[1]+1) % theCPSpawnScript.checkpoints.Length;
@@ -463,7 +461,7 @@ public void SetCheckPoints (int id){
 		for (int i = 0; i < checkpointArrayNumber.Length; i++){
 			// The marker type comes from a random prefab, chosen apart from its position.
 			generatedCp[i] = (GameObject)Instantiate(
-				checkpointArray[(int)Mathf.Floor(Random.Range(0,checkpointArray.Length))],
+				checkpointArray[Random.Range(0,checkpointArray.Length)],
 				theCPSpawnScript.checkpoints[checkpointArrayNumber[i]].position, Quaternion.identity);
 			generatedCp[i].transform.GetComponent<CheckpointDetect>().theCheckPointScript = this;
 			generatedCp[i].transform.GetComponent<CheckpointDetect>().id = checkpointArrayNumber[i];

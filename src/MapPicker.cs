@@ -64,8 +64,7 @@ public class MapPicker : MonoBehaviour
 				if(selectableMapsArray[carID][i] == 1)
 				{
 					Instantiate(mapPrefabArray[i], mapSpawn.position, mapSpawn.rotation);
-					GameObject go = null;
-					go = (GameObject) Instantiate(boxPrefab, mapSpawn.position, mapSpawn.rotation);
+					GameObject go = (GameObject) Instantiate(boxPrefab, mapSpawn.position, mapSpawn.rotation);
 					// The box keeps the map's index in mapPrefabArray, not its place on the
 					// circle, so the saved map ID still matches the prefab when maps are skipped.
 					go.GetComponent<PickerBox>().LockNumber(i);
@@ -81,8 +80,7 @@ public class MapPicker : MonoBehaviour
 			for(int i = 0; i < mapPrefabArray.Length; i++)
 			{
 				Instantiate(mapPrefabArray[i], mapSpawn.position, mapSpawn.rotation);
-				GameObject go = null;
-				go = (GameObject) Instantiate(boxPrefab, mapSpawn.position, mapSpawn.rotation);
+				GameObject go = (GameObject) Instantiate(boxPrefab, mapSpawn.position, mapSpawn.rotation);
 				go.GetComponent<PickerBox>().LockNumber(i);
 				
 				mapSpawn.RotateAround(Vector3.zero, Vector3.up, 360.0f / maps);

@@ -58,10 +58,7 @@ public class Menu1 : MonoBehaviour
 	Vector3 planeScaleOff = new Vector3(19, 9.5f, 1);
 	Vector3 planeScaleOn = new Vector3(17, 8.5f, 1);
 	Vector3 pos_level;
-	/// <summary>
-	/// Kept as a boxed object, so every use has to cast it back to Vector3.
-	/// </summary>
-	object pos_level_invisible;
+	Vector3 pos_level_invisible;
 	public Transform level_group;
 	
 	bool moreTabVisible;
@@ -164,7 +161,7 @@ public class Menu1 : MonoBehaviour
 				drive_left_group.position = pos_driveL = Vector3.zero;
 				drive_right_group.position = pos_driveR = Vector3.zero;
 				previewCamera.gameObject.SetActive(true);
-				pos_level = (Vector3)pos_level_invisible;
+				pos_level = pos_level_invisible;
 			}
 			else if(gameMode == 2)
 			{
@@ -179,7 +176,7 @@ public class Menu1 : MonoBehaviour
 				drive_left_group.position = pos_driveL = pos_driveL_invisible;
 				drive_right_group.position = pos_driveR = pos_driveR_invisible;
 				previewCamera.gameObject.SetActive(false);
-				pos_level = (Vector3)pos_level_invisible;
+				pos_level = pos_level_invisible;
 			}
 		}
 		else
@@ -189,7 +186,7 @@ public class Menu1 : MonoBehaviour
 			drive_left_group.position = pos_driveL = pos_driveL_invisible;
 			drive_right_group.position = pos_driveR = pos_driveR_invisible;
 			previewCamera.gameObject.SetActive(false);
-			pos_level = (Vector3)pos_level_invisible;
+			pos_level = pos_level_invisible;
 			Global.SaveGameMode(gameMode);
 		}
 				
@@ -409,7 +406,7 @@ public class Menu1 : MonoBehaviour
 		pos_driveR = pos_driveR_invisible;
 		previewCamera.gameObject.SetActive(false);
 		
-		pos_level = (Vector3)pos_level_invisible;
+		pos_level = pos_level_invisible;
 	}
 	
 	
