@@ -558,8 +558,4 @@ public class Controller : MonoBehaviour
 			doSwitch = false;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

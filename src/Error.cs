@@ -45,10 +45,6 @@ public class Error : MonoBehaviour
         Application.Quit();
     }
 
-    public virtual void Main()
-    {
-    }
-
     private RaycastHit hit;
 
     private Ray ray;

@@ -43,10 +43,6 @@ public class FPS : MonoBehaviour
         }
     }
 
-    public virtual void Main()
-    {
-    }
-
     public float updateInterval;
 
     private float accum;

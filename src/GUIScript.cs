@@ -208,10 +208,6 @@ public class GUIScript : MonoBehaviour
         else return fontArray[0];
     }
 
-    public virtual void Main()
-    {
-    }
-
     public float actionbarHeight;
 
     private float actionbarHeightPercent;

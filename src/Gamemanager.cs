@@ -42,10 +42,6 @@ public class Gamemanager : MonoBehaviour
         }
     }
 
-    public virtual void Main()
-    {
-    }
-
     public CheckPoint theCheckpointScript;
 
     public GameObject mainCam;

@@ -224,10 +224,6 @@ public class Hermite : MonoBehaviour
         return totalLength;
     }
 
-    public virtual void Main()
-    {
-    }
-
     public Transform wheel1;
 
     public Transform wheel2;

@@ -476,8 +476,4 @@ public class TankController : MonoBehaviour
 		audioSource.volume = vol;
 		return audioSource;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -104,8 +104,4 @@ public class wheelPosDrift : MonoBehaviour
 			rrWheel.position = rrCollider.transform.position - rrCollider.transform.up * rrCollider.suspensionDistance;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }
