@@ -205,7 +205,7 @@ public class Hermite : MonoBehaviour
     public virtual float GetSplineLenght(Spline spline)
     {
         float totalLength = 0;
-        float temp = 0;
+        float pieceLength = 0;
         sectionPoints[0] = spline.start.position;
         sectionPoints[10] = spline.target.position;
         for (int i = 0; i < section.Length; i++) {
@@ -216,9 +216,9 @@ public class Hermite : MonoBehaviour
             sectionPoints[i + 1] = (h1 * spline.start.position) + (h2 * spline.target.position) + (h3 * spline.start.forward * spline.s) + (h4 * spline.target.forward * spline.t);
         }
         for (int i = 0; i < sectionPoints.Length - 1; i++) {
-            temp = Vector3.Distance(sectionPoints[i], sectionPoints[i + 1]);
-            totalLength = totalLength + temp;
-            spline.sectionLength[i] = temp;
+            pieceLength = Vector3.Distance(sectionPoints[i], sectionPoints[i + 1]);
+            totalLength = totalLength + pieceLength;
+            spline.sectionLength[i] = pieceLength;
         }
         spline.length = totalLength;
         return totalLength;
