@@ -389,7 +389,7 @@ private void Shoot (){
 	RaycastHit[] hits = Physics.RaycastAll(theHudScript.theInitLevelScript.newCar.transform.position,
 		theHudScript.theInitLevelScript.newCar.transform.forward, 100f);
 	
-	int closestDistance = 0;
+	int closestIndex = 0;
 	int iterate = 0;
 	foreach (RaycastHit hit in hits){
 		if (hit.transform.tag == "checkpoint"){
@@ -406,29 +406,29 @@ private void Shoot (){
 			if (targets[2] != null){
 				if (Vector3.Distance(theHudScript.theInitLevelScript.newCar.transform.position, targets[0].position) <
 					(Vector3.Distance(theHudScript.theInitLevelScript.newCar.transform.position, targets[2].position))){
-					closestDistance = 0;
+					closestIndex = 0;
 				}
-				else closestDistance = 2;
+				else closestIndex = 2;
 			}
-			else closestDistance = 0;
+			else closestIndex = 0;
 		}
 		else {
 			if (targets[2] != null){
 				if (Vector3.Distance(theHudScript.theInitLevelScript.newCar.transform.position, targets[1].position) <
 					(Vector3.Distance(theHudScript.theInitLevelScript.newCar.transform.position, targets[2].position))){
-					closestDistance = 1;
+					closestIndex = 1;
 				}
-				else closestDistance = 2;
+				else closestIndex = 2;
 			}
-			else closestDistance = 1;
+			else closestIndex = 1;
 		}
 	}
 	
-	else closestDistance = 0;
+	else closestIndex = 0;
 	
-	if (targets[closestDistance] != null){
-		Add((int)targets[closestDistance].GetComponent<CheckpointDetect>().currentType);
-		SetCheckPoints(targets[closestDistance].GetComponent<CheckpointDetect>().id);
+	if (targets[closestIndex] != null){
+		Add((int)targets[closestIndex].GetComponent<CheckpointDetect>().currentType);
+		SetCheckPoints(targets[closestIndex].GetComponent<CheckpointDetect>().id);
 	}
 	
 	// The slots are cleared so that hits from this shot cannot leak into the next one.
