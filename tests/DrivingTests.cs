@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J13-J18: the five vehicles under a finger, tilt and speed, and the upgrades they read.
+// The five vehicles under a finger, tilt and speed, and the upgrades they read.
 public class DrivingTests
 {
 	const string Throttle = "press 300 300\n", Brake = "press 900 300\n";

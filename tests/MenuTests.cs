@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1-J6: the main menu and the track menu.
+// The main menu and the track menu.
 public class MenuTests
 {
 	public MenuTests() { Play.NewSave(); }

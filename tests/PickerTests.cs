@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J7, J8: the car picker and the two track pickers.
+// The car picker and the two track pickers.
 public class PickerTests
 {
 	const string RightArrow = "tap 1200 690\n";

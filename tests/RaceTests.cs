@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J12, J19-J24: the race scene, its action bar, leaving it, the checkpoint round, the HUD, the
+// The race scene, its action bar, leaving it, the checkpoint round, the HUD, the
 // cameras and the small effects.
 public class RaceTests
 {

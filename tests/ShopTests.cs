@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J9-J11: tuning, stats and the error screen.
+// Tuning, stats and the error screen.
 public class ShopTests
 {
 	public ShopTests() { Play.NewSave(); }
